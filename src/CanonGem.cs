@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vectrosity;
 
 /// <summary>
 /// Obstacle that throws its left or right cores out when hit and refills them after

@@ -21,7 +21,7 @@ public class Enemy : MonoBehaviour {
     private Transform monster_dead_glow;
     bool canMove = true;
 
-    public GameController.EnemyType curEnemyType = GameController.EnemyType.EasyEnemy;
+    public GameController.EnemyType curEnemyType = GameController.EnemyType.spider;
 
     public Transform fallowPoint;
 

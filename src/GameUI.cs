@@ -211,7 +211,7 @@ public class GameUI : MonoBehaviour {
 		} else if (type == GlobalDataKeeper.BoostType.Fire_bullet_bost && !Launcher.runtime.CurBulletIsFireBullet) {
 			Launcher.runtime.UseFireBullet (true);
 			return true;
-		} else if (type == GlobalDataKeeper.BoostType.Ice_bullet_bost) {
+		} else if (type == GlobalDataKeeper.BoostType.Ice_bomb_bost) {
 			Launcher.runtime.canShot = false;
 			Instantiate (circleForIceBomb);
 		}

@@ -17,7 +17,7 @@ public class Repeal {
 
 
     public void Canceled() {
-        if (hType == GameController.HistoryType.create) {
+        if (hType == GameController.HistoryType.add) {
             foreach (Transform t in listTransform) {
                 // Undoing a create hides the pieces in the trashcan instead of destroying them, so
                 // Redo can bring them back.
@@ -54,7 +54,7 @@ public class Repeal {
     public void Config(List<Transform> list, GameController.HistoryType type) {
         touchCtrl = GenWindow.runtime.touchcontroller;
 
-        if (type == GameController.HistoryType.create) {
+        if (type == GameController.HistoryType.add) {
             foreach (Transform l in list) {
                 listTransform.Add(l);
             }
@@ -78,7 +78,7 @@ public class Repeal {
         }
     }
     public void Redo() {
-        if (hType == GameController.HistoryType.create) {
+        if (hType == GameController.HistoryType.add) {
 
             foreach (Transform t in listTransform) {
                 var temp = t;
