@@ -94,6 +94,8 @@ public class UIToggle : MonoBehaviour
 		{
 			if (mValue == value) return;
 			mValue = value;
+			// As in NGUI, a toggle reports changes only once it has started.
+			if (!started) return;
 			if (value && group != 0)
 				foreach (var other in StandIn.Toggles.InGroup(group))
 					if (other != this && other.mValue) { other.mValue = false; other.Changed(); }

@@ -1,23 +1,70 @@
+using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using StandIn;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One temporary dataPath for the whole run (SaveAndLoad reads it once) and a fresh
-/// persistentDataPath and engine for each test.
+/// One temporary dataPath for the whole run (SaveAndLoad reads it once), and for each test a fresh
+/// persistentDataPath, engine and game statics (as a new start of the player would have them). The game's server
+/// setting points at a closed port of this machine unless a test starts the stand-in server.
 /// </summary>
 static class TestEnv
 {
-	public static readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Environment.ProcessId);
+	public static readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 	public static readonly string DataPath = Path.Combine(Root, "data");
+	public static string PersistentPath { get { return Path.Combine(Root, "persistent"); } }
 
 	public static void Fresh()
 	{
-		string persistent = Path.Combine(Root, "persistent");
-		if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+		if (Directory.Exists(PersistentPath)) Directory.Delete(PersistentPath, true);
 		Directory.CreateDirectory(DataPath);
-		Engine.Reset(DataPath, persistent);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://localhost:1");
+		Engine.Reset(DataPath, PersistentPath);
+		ResetStatics();
+	}
+
+	/// <summary>A fresh start of the game, run until the main menu is up.</summary>
+	public static void Boot()
+	{
+		Fresh();
+		Player.Start();
+		Player.Wait(9);
+		Assert.Equal("MainMenu", UnityEngine.Application.loadedLevelName);
+	}
+
+	static readonly List<KeyValuePair<FieldInfo, object>> initial = Snapshot(typeof(GameController).Assembly);
+
+	/// <summary>The game's static fields as its types first set them (run once, before any test touches them).</summary>
+	static List<KeyValuePair<FieldInfo, object>> Snapshot(Assembly asm)
+	{
+		Engine.Reset(DataPath, PersistentPath);
+		var list = new List<KeyValuePair<FieldInfo, object>>();
+		foreach (var t in asm.GetTypes())
+		{
+			if (t.ContainsGenericParameters) continue;
+			RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) list.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+		}
+		return list;
+	}
+
+	/// <summary>Every static field of the game back to its initial value.</summary>
+	static void ResetStatics()
+	{
+		foreach (var p in initial) p.Key.SetValue(null, Copy(p.Value));
+	}
+
+	static object Copy(object v)
+	{
+		if (v is Array) return ((Array)v).Clone();
+		if (v != null && v.GetType().IsGenericType && v is System.Collections.IEnumerable && !(v is string))
+			return Activator.CreateInstance(v.GetType(), v);
+		return v;
 	}
 }
