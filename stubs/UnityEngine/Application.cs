@@ -111,6 +111,7 @@ namespace UnityEngine
 		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; } = true;
 		public static void SetResolution(int width, int height, bool full) { w = width; h = height; fullScreen = full; }
+		internal static void Reset() { w = 1024; h = 768; fullScreen = false; showCursor = true; }
 	}
 
 	public static class QualitySettings

@@ -40,6 +40,7 @@ namespace StandIn
 			pendingScene = null; pendingAsync = null; QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
 			Time.Reset();
 			Application.Reset(dataPath, persistentDataPath);
+			Screen.Reset();
 			Resources.Reset();
 			PlayerPrefs.Reset();
 			InputState.Clear();
