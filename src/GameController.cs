@@ -379,8 +379,8 @@ public class GameController : MonoBehaviour {
     {
         // The wait of one physics step lets bullets that were just destroyed leave the field
         // before the check.
-        yield return new WaitForFixedUpdate();        if (!Launcher.runtime.HasBulletOnField())
-        {            CheckLevelTask();        }
+        yield return new WaitForFixedUpdate();        if (!Launcher.runtime.HasBulletOnField() && !Launcher.runtime.animationEndBulletPlay)
+        {            PlayAnimationEndBullet();        }
     }
     
 
@@ -532,7 +532,11 @@ public class GameController : MonoBehaviour {
 
     public bool CanEndMision()
     {
-        return false;
+        // A level with missions ends once every mission goal is met: with balls left and none in flight, they go out in
+        // the final sequence. A score level, or a level continued with bought balls, plays its balls out instead.
+        bool goalsMet = !itScoreMission && !levelSetting.isEnemyMission && !levelSetting.isFruitMission && !levelSetting.isCapMission && !levelSetting.isChipCollectMission;
+        if (goalsMet && Launcher.runtime.bulletsCount > 0) StartCoroutine(CheckBulletCount());
+        return goalsMet;
     }
 
     public string GetTaskText()

@@ -1,6 +1,11 @@
 // Stand-in for Unity's 2D physics: Rigidbody2D, Collider2D (circle and box), DistanceJoint2D, Collision2D, Physics2D
-// queries. Bodies move by velocity and gravity on each fixed step; overlapping colliders send OnCollision*/OnTrigger*
-// to both objects' scripts; a dynamic body bounces off what it hits. No rotation dynamics, friction or solver.
+// queries. On each fixed step, dynamic bodies (not kinematic) move by velocity and gravity (Physics.gravity, which
+// the scripts' own trajectory preview uses too); a dynamic body is pushed out of what it overlaps and bounces off it
+// (the normal component reflected, scaled by the larger bounciness of the two colliders' materials); a joint keeps its
+// body within its distance. When two colliders start, keep and stop touching (at least one on a dynamic body, enabled,
+// on active objects, on layers that meet), OnCollisionEnter2D/Stay2D/Exit2D, or OnTriggerEnter2D/Exit2D where either
+// is a trigger, go to both objects' scripts, first to the one that was hit. No rotation dynamics, friction or solver.
+using System;
 using System.Collections.Generic;
 using StandIn;
 
@@ -39,6 +44,16 @@ namespace UnityEngine
 		}
 		internal bool Active { get { return !destroyed && enableCalled; } }
 		internal virtual bool Contains(Vector2 p, float pad) { return false; }
+		/// <summary>The collider's shape in world space.</summary>
+		internal virtual Shape World() { return new Shape(); }
+	}
+
+	/// <summary>A circle (c, r) or a box (centre c, unit axes ux/uy, half extents hx/hy) in world space.</summary>
+	internal struct Shape
+	{
+		public bool circle;
+		public Vector2 c, ux, uy;
+		public float r, hx, hy;
 	}
 
 	public class CircleCollider2D : Collider2D
@@ -56,6 +71,7 @@ namespace UnityEngine
 			float rr = WorldRadius + pad;
 			return (p - Center).sqrMagnitude <= rr * rr;
 		}
+		internal override Shape World() { return new Shape { circle = true, c = Center, r = WorldRadius }; }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -75,6 +91,16 @@ namespace UnityEngine
 		internal override bool Contains(Vector2 p, float pad)
 		{
 			return (Nearest(p) - p).sqrMagnitude <= pad * pad + 1e-8f;
+		}
+		internal override Shape World()
+		{
+			var q = transform.rotation;
+			var s = transform.lossyScale;
+			return new Shape
+			{
+				c = transform.TransformPoint(offset), ux = q * Vector3.right, uy = q * new Vector3(0, 1, 0),
+				hx = size.x / 2 * System.Math.Abs(s.x), hy = size.y / 2 * System.Math.Abs(s.y)
+			};
 		}
 	}
 
@@ -133,6 +159,191 @@ namespace UnityEngine
 			return new RaycastHit2D();
 		}
 
-		internal static void Step(float dt) { }
+		// ---- dynamics ----
+
+		/// <summary>Which layers meet. The trajectory preview's ball ("ghost") meets only what it previews
+		/// ("obstacles", "collectItem"); a ball spent on an urn's cap ("usedbullet") meets only the Default layer (the
+		/// floor) and drops out; all other layers meet each other.</summary>
+		static bool Meet(int a, int b) { return Allows(a, b) && Allows(b, a); }
+		static bool Allows(int layer, int other)
+		{
+			if (layer == LayerMask.NameToLayer("ghost")) return other == LayerMask.NameToLayer("obstacles") || other == LayerMask.NameToLayer("collectItem");
+			if (layer == LayerMask.NameToLayer("usedbullet")) return other == 0;
+			return true;
+		}
+
+		const float Skin = 0.005f, MaxMove = 0.05f;
+
+		struct Pair
+		{
+			public Collider2D hit, mover;
+			public bool trigger;
+		}
+		static Dictionary<long, Pair> touching = new Dictionary<long, Pair>();
+
+		static Rigidbody2D Dynamic(Collider2D c, Dictionary<Collider2D, Rigidbody2D> bodies)
+		{
+			Rigidbody2D rb;
+			if (!bodies.TryGetValue(c, out rb)) bodies[c] = rb = c.attachedRigidbody;
+			return rb != null && !rb.isKinematic ? rb : null;
+		}
+
+		internal static void Step(float dt)
+		{
+			var colliders = new List<Collider2D>();
+			var movers = new List<Rigidbody2D>();
+			var joints = new List<DistanceJoint2D>();
+			foreach (var go in Engine.sceneObjects.ToArray())
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (var c in go.components)
+				{
+					if (c is Collider2D && ((Collider2D)c).Active) colliders.Add((Collider2D)c);
+					else if (c is Rigidbody2D && !c.destroyed && !((Rigidbody2D)c).isKinematic) movers.Add((Rigidbody2D)c);
+					else if (c is DistanceJoint2D && ((DistanceJoint2D)c).enableCalled) joints.Add((DistanceJoint2D)c);
+				}
+			}
+			var bodies = new Dictionary<Collider2D, Rigidbody2D>();
+			var now = new Dictionary<long, Pair>();
+			float fastest = 0;
+			foreach (var rb in movers) fastest = Math.Max(fastest, rb.velocity.magnitude * dt);
+			int steps = Math.Min(20, Math.Max(1, (int)Math.Ceiling(fastest / MaxMove)));
+			float h = dt / steps;
+			for (int s = 0; s < steps; s++)
+			{
+				foreach (var rb in movers)
+				{
+					rb.velocity = (Vector3)rb.velocity + Physics.gravity * (rb.gravityScale * h);
+					rb.transform.position = rb.transform.position + (Vector3)rb.velocity * h;
+				}
+				foreach (var j in joints) Hold(j);
+				for (int i = 0; i < colliders.Count; i++)
+				{
+					var a = colliders[i];
+					var ra = Dynamic(a, bodies);
+					if (ra == null) continue;
+					for (int k = 0; k < colliders.Count; k++)
+					{
+						var b = colliders[k];
+						var rb = Dynamic(b, bodies);
+						if (k == i || bodies[b] == ra || (rb != null && k < i) || !Meet(a.go.layer, b.go.layer)) continue;
+						Vector2 n; float depth;
+						if (!Touch(a.World(), b.World(), out n, out depth) || depth <= -Skin) continue;
+						bool trigger = a.isTrigger || b.isTrigger;
+						long key = ((long)a.id << 32) | (uint)b.id;
+						if (!now.ContainsKey(key)) now[key] = new Pair { hit = b, mover = a, trigger = trigger };
+						if (!trigger) Resolve(ra, rb, Math.Max(depth, 0), n, Math.Max(Bounciness(a), Bounciness(b)));
+					}
+				}
+			}
+			var before = touching;
+			touching = now;
+			foreach (var p in now)
+				if (!before.ContainsKey(p.Key)) Send(p.Value, p.Value.trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D");
+				else if (!p.Value.trigger) Send(p.Value, "OnCollisionStay2D");
+			foreach (var p in before)
+				if (!now.ContainsKey(p.Key)) Send(p.Value, p.Value.trigger ? "OnTriggerExit2D" : "OnCollisionExit2D");
+		}
+
+		static float Bounciness(Collider2D c) { return c.sharedMaterial != null ? c.sharedMaterial.bounciness : 0; }
+
+		/// <summary>Pushes a out of b along n (from b to a) and reflects the approaching normal velocity.</summary>
+		static void Resolve(Rigidbody2D a, Rigidbody2D b, float depth, Vector2 n, float bounciness)
+		{
+			float ia = 1 / a.mass, ib = b != null ? 1 / b.mass : 0, total = ia + ib;
+			a.transform.position = a.transform.position + (Vector3)(n * (depth * ia / total));
+			if (b != null) b.transform.position = b.transform.position - (Vector3)(n * (depth * ib / total));
+			Vector2 vb = b != null ? b.velocity : Vector2.zero;
+			float vn = Vector2.Dot(a.velocity - vb, n);
+			if (vn >= 0) return;
+			float j = -(1 + bounciness) * vn / total;
+			a.velocity = (Vector3)a.velocity + n * (j * ia);
+			if (b != null) b.velocity = b.velocity - n * (j * ib);
+		}
+
+		static void Hold(DistanceJoint2D joint)
+		{
+			var rb = joint.go.GetComponent<Rigidbody2D>();
+			if (rb == null || rb.isKinematic) return;
+			Vector2 anchor = joint.connectedBody != null ? (Vector2)joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor;
+			Vector2 d = rb.transform.position - (Vector3)anchor;
+			float len = d.magnitude;
+			if (len <= joint.distance || len == 0) return;
+			Vector2 dir = d * (1 / len);
+			rb.transform.position = new Vector3(anchor.x + dir.x * joint.distance, anchor.y + dir.y * joint.distance, rb.transform.position.z);
+			float out_ = Vector2.Dot(rb.velocity, dir);
+			if (out_ > 0) rb.velocity = rb.velocity - dir * out_;
+		}
+
+		static void Send(Pair p, string message)
+		{
+			if (p.trigger)
+			{
+				p.hit.go.SendMessage(message, p.mover, SendMessageOptions.DontRequireReceiver);
+				p.mover.go.SendMessage(message, p.hit, SendMessageOptions.DontRequireReceiver);
+			}
+			else
+			{
+				p.hit.go.SendMessage(message, new Collision2D { other = p.mover }, SendMessageOptions.DontRequireReceiver);
+				p.mover.go.SendMessage(message, new Collision2D { other = p.hit }, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		// ---- shapes ----
+
+		/// <summary>Whether a and b overlap or nearly touch: n points from b to a, depth is the overlap (negative: the gap).</summary>
+		static bool Touch(Shape a, Shape b, out Vector2 n, out float depth)
+		{
+			if (a.circle && b.circle)
+			{
+				Vector2 d = a.c - b.c;
+				float len = d.magnitude;
+				n = len > 1e-6f ? d * (1 / len) : new Vector2(0, 1);
+				depth = a.r + b.r - len;
+				return true;
+			}
+			if (a.circle || b.circle)
+			{
+				bool flip = b.circle;
+				Shape c = flip ? b : a, box = flip ? a : b;
+				CircleBox(c, box, out n, out depth);
+				if (flip) n = n * -1;
+				return true;
+			}
+			return BoxBox(a, b, out n, out depth);
+		}
+
+		static void CircleBox(Shape c, Shape box, out Vector2 n, out float depth)
+		{
+			Vector2 d = c.c - box.c;
+			float px = Vector2.Dot(d, box.ux), py = Vector2.Dot(d, box.uy);
+			float qx = Math.Max(-box.hx, Math.Min(box.hx, px)), qy = Math.Max(-box.hy, Math.Min(box.hy, py));
+			if (qx != px || qy != py)
+			{
+				Vector2 diff = box.ux * (px - qx) + (Vector3)(box.uy * (py - qy));
+				float len = diff.magnitude;
+				n = diff * (1 / len);
+				depth = c.r - len;
+				return;
+			}
+			float dx = box.hx - Math.Abs(px), dy = box.hy - Math.Abs(py);
+			if (dx < dy) { n = box.ux * (px < 0 ? -1 : 1); depth = c.r + dx; }
+			else { n = box.uy * (py < 0 ? -1 : 1); depth = c.r + dy; }
+		}
+
+		static bool BoxBox(Shape a, Shape b, out Vector2 n, out float depth)
+		{
+			n = new Vector2(0, 1);
+			depth = float.MaxValue;
+			Vector2 d = a.c - b.c;
+			foreach (var axis in new[] { a.ux, a.uy, b.ux, b.uy })
+			{
+				float ra = a.hx * Math.Abs(Vector2.Dot(a.ux, axis)) + a.hy * Math.Abs(Vector2.Dot(a.uy, axis));
+				float rb = b.hx * Math.Abs(Vector2.Dot(b.ux, axis)) + b.hy * Math.Abs(Vector2.Dot(b.uy, axis));
+				float dist = Vector2.Dot(d, axis), overlap = ra + rb - Math.Abs(dist);
+				if (overlap < depth) { depth = overlap; n = axis * (dist < 0 ? -1 : 1); }
+			}
+			return true;
+		}
 	}
 }
