@@ -391,23 +391,19 @@ public class Client : MonoBehaviour {
                                 }
                             }
                         }
-                        else
+                    }
+                    else
+                    {
+                        int bnum;
+                        if (key.Contains("bost"))
                         {
-                            // A key containing "lvl" that fails the level parse falls through to
-                            // the boost branch, so boost keys are restored only if they also
-                            // contain "lvl".
-                            int bnum;
-                            if (key.Contains("bost"))
+                            int bcount;
+                            if (int.TryParse(key.Replace("bost", string.Empty), out bnum) && int.TryParse(val, out bcount))
                             {
-                                int bcount;
-                                if (int.TryParse(key.Replace("bost", string.Empty), out bnum) && int.TryParse(val, out bcount))
-                                {
-                                    // bnum must be a valid index into countBosts or this throws.
-                                    GlobalDataKeeper.runtime.countBosts[bnum] = bcount;
-                                }
+                                // bnum must be a valid index into countBosts or this throws.
+                                GlobalDataKeeper.runtime.countBosts[bnum] = bcount;
                             }
                         }
-
                     }
                 }
             }

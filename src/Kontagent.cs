@@ -290,6 +290,7 @@ public class Kontagent
 
     private static void StartNewThreed(string url)
     {
+        new System.Threading.Thread(SendStatistics).Start(url);
     }
 
     /// <summary>

@@ -11,13 +11,29 @@ using Xunit;
 /// <summary>
 /// One temporary dataPath for the whole run (SaveAndLoad reads it once), and for each test a fresh
 /// persistentDataPath, engine and game statics (as a new start of the player would have them). The game's server
-/// setting points at a closed port of this machine unless a test starts the stand-in server.
+/// setting and the analytics proxy point at closed ports of this machine unless a test starts the stand-in server.
 /// </summary>
 static class TestEnv
 {
 	public static readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 	public static readonly string DataPath = Path.Combine(Root, "data");
 	public static string PersistentPath { get { return Path.Combine(Root, "persistent"); } }
+
+	/// <summary>
+	/// The analytics requests' proxy (http_proxy is read once a process, so it is set before any request): a free
+	/// port of this machine where ServerTests start the stand-in server; closed otherwise, as with no network.
+	/// </summary>
+	public static readonly int ProxyPort = SetProxy();
+
+	static int SetProxy()
+	{
+		var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		return port;
+	}
 
 	public static void Fresh()
 	{

@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game against the stand-in game server and analytics collector, started for each test on the analytics proxy's
+/// port (so the collector is reached through http_proxy) and stopped after it, with GAME_SERVER_URL put back.
+/// </summary>
+public class ServerTests : IDisposable
+{
+	readonly string upload = Path.Combine(TestEnv.Root, "upload");
+	readonly GameServer server;
+
+	public ServerTests()
+	{
+		Directory.CreateDirectory(upload);
+		File.WriteAllText(Path.Combine(upload, "version.txt"), "balanceVersion = 0\npriceVersion = 0\nlocalizationVersion = 2\n");
+		File.WriteAllText(Path.Combine(upload, "English.txt"), "LevelNum = Stage\n");
+		server = new GameServer(upload, TestEnv.ProxyPort);
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://localhost:1");
+	}
+
+	/// <summary>A first launch against the server, on a fresh store prepared by the given call; run to the main menu.</summary>
+	void Boot(Action store = null)
+	{
+		TestEnv.Fresh();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		if (store != null) store();
+		Player.Start();
+		Player.Wait(9);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	/// <summary>The recorded request holding this text, waited for (analytics are sent on threads of their own).</summary>
+	string Request(string part)
+	{
+		for (int i = 0; i < 100; i++)
+		{
+			string found = server.Records.FirstOrDefault(r => r.Contains(part));
+			if (found != null) return found;
+			Thread.Sleep(50);
+		}
+		throw new Xunit.Sdk.XunitException("no request with " + part + " in:\n" + string.Join("\n", server.Records));
+	}
+
+	[Fact]
+	public void FirstLaunchRegistersAndTellsTheCollectorOfTheInstallAndTheStart()
+	{
+		Boot();
+		string uid = PlayerPrefsX.GetString("uid");
+		Assert.Equal(32, uid.Length);
+		Assert.Equal(uid, Client.UID);
+		Assert.Contains("/api/v1/" + Kontagent.api_keyOther + "/apa/?s=" + uid + "&ts=", Request("/apa/"));
+		Assert.Contains("/cpu/?s=" + uid + "&ts=", Request("/cpu/"));
+		Assert.EndsWith("&v_maj=" + OptionsWindow.version, Request("/cpu/"));
+	}
+
+	[Fact]
+	public void RaisedVersionsAreStoredAndFetchedLowerOnesIgnoredAndVersionZeroReadsResources()
+	{
+		Boot();
+		Assert.Equal(2, PlayerPrefsX.GetInt("localizationVersion", 0));
+		Assert.Equal("LevelNum = Stage\n", File.ReadAllText(Path.Combine(TestEnv.PersistentPath, "English.txt")));
+		Assert.Equal(19, GlobalDataKeeper.buyableItems.Count);
+		Assert.Equal(17, GlobalDataKeeper.totalLevel);
+
+		Boot(() => PlayerPrefsX.SetInt("localizationVersion", 5));
+		Assert.Equal(5, PlayerPrefsX.GetInt("localizationVersion", 0));
+		Assert.False(File.Exists(Path.Combine(TestEnv.PersistentPath, "English.txt")));
+	}
+
+	[Fact]
+	public void ProgressUploadedOnTheWayToTheMapComesBackOnAFreshStore()
+	{
+		Boot();
+		string uid = Client.UID;
+		GlobalDataKeeper.runtime.levelStatus[1] = 3;
+		GlobalDataKeeper.runtime.hightScore[1] = 1500;
+		GlobalDataKeeper.runtime.countBosts[2] = 7;
+		Player.Pause(true);
+		GlobalDataKeeper.openedLevel = 2;
+		Player.Tap("btnPlay");
+		Player.Wait(0.1f);
+		Assert.Equal("LevelSelect", AnimatedPreloader.levelToload);
+		Assert.Contains("\"lvl1\":\"3,1500\"", server.UserData(uid));
+		Assert.Contains("\"bost2\":\"7\"", server.UserData(uid));
+
+		TestEnv.Fresh();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		PlayerPrefsX.SetString("uid", uid);
+		Player.Start();
+		Player.Wait(5);
+		Assert.Equal(0, GlobalDataKeeper.runtime.levelStatus[1]);
+		Client.runtime.StartCoroutine(Client.runtime.LoadData());
+		Player.Wait(4);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Single(server.Records, r => r.EndsWith("/index.php/register"));
+		Assert.Equal(3, GlobalDataKeeper.runtime.levelStatus[1]);
+		Assert.Equal(1500, GlobalDataKeeper.runtime.hightScore[1]);
+		Assert.Equal(7, GlobalDataKeeper.runtime.countBosts[2]);
+		Assert.Empty(Engine.Errors);
+	}
+
+}
