@@ -59,9 +59,8 @@ public class ServerTests : IDisposable
 		string uid = PlayerPrefsX.GetString("uid");
 		Assert.Equal(32, uid.Length);
 		Assert.Equal(uid, Client.UID);
-		Assert.Contains("/api/v1/" + Kontagent.api_keyOther + "/apa/?s=" + uid + "&ts=", Request("/apa/"));
-		Assert.Contains("/cpu/?s=" + uid + "&ts=", Request("/cpu/"));
-		Assert.EndsWith("&v_maj=" + OptionsWindow.version, Request("/cpu/"));
+		Assert.Contains("/api/v1/" + Kontagent.api_keyOther + "/apa/?s=" + uid + "&ts=", Request("/apa/?s=" + uid));
+		Assert.EndsWith("&v_maj=" + OptionsWindow.version, Request("/cpu/?s=" + uid + "&ts="));
 	}
 
 	[Fact]
