@@ -297,7 +297,7 @@ public class GlobalDataKeeper : MonoBehaviour
 		if(name== "FreezingBomb")countBosts[0]+= value;
 		if(name== "Aim")countBosts[1]+= value;
 		if(name== "PointsBonus")countBosts[2]+= value;
-		if(name== "ElectroBall")countBosts[3]+= value;
+		if(name== "FireBall")countBosts[3]+= value;
 		if(name== "AntiBoostsDeactivator")countBosts[4]+= value;
 		if(name== "DoubleBall")countBosts[5]+= value;
 		if(name== "UnlockBusket")countBosts[6]+= value;

@@ -1,0 +1,128 @@
+using StandIn;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>
+	/// The level map: a button per shipped level (1 to 15 in chapter 1, the bonus level 10001 beside level 5, level 16
+	/// behind the chapter 2 gate), the avatar with its map task checker, the header (lives, life timer, gold, stars
+	/// toward the next gate, and its buttons), the stars that fly to the key, the no-click panel and the dialog.
+	/// </summary>
+	static void LevelSelect()
+	{
+		MainCamera();
+		Transform root;
+		UIRoot(out root);
+		var select = Inspector.Node("LevelSelect", root).AddComponent<LevelSelect>();
+
+		var header = Inspector.Node("Header", select.transform, 0, 340);
+		var key = View.Sprite(header.transform, "Key", "key", 300, 0);
+		var addLife = View.Button(header.transform, "btnAddLife", select, "AddLifeClick");
+		View.Button(header.transform, "btnAddGold", select, "AddGoldClick");
+		View.Button(header.transform, "btnOptions", select, "btnOptionsClick");
+		View.Button(header.transform, "btnMainMenu", select, "BtnMainMenuClick");
+		View.Button(header.transform, "btnExit", select, "btnExitClick");
+
+		var map = Inspector.Node("Map", select.transform);
+		map.AddComponent<MapScale>().Set("mapBottom", 0f).Set("mapTop", 3000f);
+		var center = Inspector.Node("MapCenter", map.transform).AddComponent<UICenterOnChild>();
+		var levels = new Levelbtn[16];
+		for (int n = 1; n <= levels.Length; n++)
+		{
+			levels[n - 1] = LevelButton(map.transform, n, n % 2 == 1 ? -150 : 150, n < 16 ? 150 * n : 2550);
+			if (n > 1) levels[n - 1].Set("road", View.Sprite(levels[n - 1].transform, "Road", "road").gameObject);
+		}
+		var bonus = LevelButton(map.transform, 10001, -350, 750);
+		bonus.Set("road", View.Sprite(bonus.transform, "Road", "road").gameObject);
+		levels[4].Set("bonusLevel", bonus);
+
+		var gate = Inspector.Node("2_Gate", map.transform, 0, 2400);
+		var wall = gate.AddComponent<Wallbtn>();
+		var door = View.Sprite(gate.transform, "Door", "open_gate_1");
+		var doorAnimation = door.gameObject.AddComponent<UISpriteAnimation>();
+		doorAnimation.enabled = false;
+		var fireworks = Inspector.Node("Fireworks", gate.transform);
+		fireworks.SetActive(false);
+		wall.starsNeedToOpen = 30;
+		wall.Set("levelselect", select).Set("levelToOpenNext", levels[15]).Set("hero", Inspector.Node("Hero", gate.transform, 0, -60).transform)
+			.Set("bg", View.Button(gate.transform, "btnGate", wall, "WallClick").GetComponent<UISprite>())
+			.Set("point", new[] { View.Sprite(gate.transform, "Arrow1", "arrow", -60, -40), View.Sprite(gate.transform, "Arrow2", "arrow", 0, -40), View.Sprite(gate.transform, "Arrow3", "arrow", 60, -40) })
+			.Set("starslable", View.Label(gate.transform, "StarsToOpen")).Set("gateSprite", door).Set("gateAnimation", doorAnimation)
+			.Set("gateFireworks", fireworks);
+		levels[14].Set("wall", wall);
+
+		var avatar = View.Sprite(map.transform, "Avatar", "avatar", -150, 190).gameObject.AddComponent<Avatar>();
+		var move = View.Move(avatar.gameObject, Vector3.zero, Vector3.zero, 1, false);
+		move.onFinished.Add(new EventDelegate(avatar, "MooveIsFinished"));
+		var scump = Inspector.Node("Scump", avatar.transform, 60, 0).AddComponent<Scump>();
+		scump.Set("enemyIcon", View.Sprite(scump.transform, "Enemy"));
+		avatar.Set("tPos", move).Set("levelselect", select).Set("scump", scump);
+
+		var flying = new TweenPosition[3];
+		for (int i = 0; i < flying.Length; i++)
+		{
+			flying[i] = View.Move(View.Sprite(select.transform, "FlyingStar" + (i + 1), "star").gameObject, Vector3.zero, Vector3.zero, 0.8f);
+			flying[i].onFinished.Add(new EventDelegate(select, "StarFinished"));
+			flying[i].gameObject.SetActive(false);
+		}
+		var noClick = Inspector.Node("NoClickPanel", select.transform);
+		noClick.SetActive(false);
+
+		select.avatar = avatar;
+		select.allwall = new[] { wall };
+		select.Set("lifeLable", View.Label(header.transform, "Lives", "", -300, 0)).Set("lifeTimer", View.Label(header.transform, "LifeTimer", "", -250, 0))
+			.Set("goldLable", View.Label(header.transform, "Gold", "", -100, 0)).Set("keyLable", View.Label(header.transform, "Stars", "", 250, 0))
+			.Set("starProgress", View.Slider<UIProgressBar>(header.transform, "StarProgress", 0)).Set("keySprite", key.gameObject)
+			.Set("btnBuyGold", addLife.GetComponent<UIButton>()).Set("centerChild", center).Set("noClickPanel", noClick)
+			.Set("starTween", flying).Set("dialogController", Dialog(select.transform));
+	}
+
+	/// <summary>
+	/// A level button: its picture (locked or open), number, three stars, the road leading to it, where the avatar
+	/// stands, and its star, road and drop-down animations, each ending with the button's AnimationEnd.
+	/// </summary>
+	static Levelbtn LevelButton(Transform map, int number, float x, float y)
+	{
+		var bg = View.Sprite(map, "Level" + number, "level_lock", x, y);
+		var btn = bg.gameObject.AddComponent<Levelbtn>();
+		var stars = new UISprite[3];
+		for (int i = 0; i < stars.Length; i++)
+		{
+			stars[i] = View.Sprite(bg.transform, "Star" + (i + 1), "star_small", 30 * i - 30, -40);
+			stars[i].gameObject.AddComponent<UILabel>().text = "*";
+		}
+		var anim = bg.gameObject.AddComponent<Animation>();
+		AnimationEvents.Add(anim, "Stars", "AnimationEnd", 1);
+		AnimationEvents.Add(anim, "Road", "AnimationEnd", 1);
+		AnimationEvents.Add(anim, "DropDoun", "AnimationEnd", 0.5f);
+		return btn.Set("levelNumber", number).Set("hero", Inspector.Node("Hero", bg.transform, 0, 40).transform).Set("bg", bg)
+			.Set("stars", stars).Set("numberLable", View.Label(bg.transform, "Number")).Set("anim", anim);
+	}
+
+	/// <summary>
+	/// The character dialog (hidden until a level has one): the speech frame and its text, the comic picture, the
+	/// two characters, next and skip.
+	/// </summary>
+	static TutorialController Dialog(Transform parent)
+	{
+		var dialog = Inspector.Node("Dialog", parent).AddComponent<TutorialController>();
+		var bottom = View.Move(Inspector.Node("Bottom", dialog.transform, 0, -250), new Vector3(0, -500, 0), new Vector3(0, -250, 0), 0.3f, false);
+		var top = View.Move(Inspector.Node("Top", dialog.transform, 0, 100), new Vector3(0, 500, 0), new Vector3(0, 100, 0), 0.3f, false);
+		var frame = View.Sprite(bottom.transform, "Frame", "fraze_frame");
+		dialog.Set("tPosBot", bottom).Set("tPosTop", top).Set("frazeFrame", frame).Set("textLable", View.Label(frame.transform, "Text"))
+			.Set("pictureComiks", View.Sprite(top.transform, "Picture")).Set("leftCharacter", Character(top.transform, "Left", -300))
+			.Set("rigthCharacter", Character(top.transform, "Right", 300))
+			.Set("btnScip", View.Button(dialog.transform, "btnScip", dialog, "btnScipClick", 400, -350));
+		View.Button(dialog.transform, "btnNext", dialog, "btnNextClick", 300, -350);
+		dialog.gameObject.SetActive(false);
+		return dialog;
+	}
+
+	static CharacterDialogSwitch Character(Transform parent, string name, float x)
+	{
+		var character = Inspector.Node(name, parent, x, 0).AddComponent<CharacterDialogSwitch>();
+		var scale = character.gameObject.AddComponent<TweenScale>();
+		scale.enabled = false;
+		return character.Set("sprite2d", character.gameObject.AddComponent<UI2DSprite>()).Set("tScale", scale);
+	}
+}
