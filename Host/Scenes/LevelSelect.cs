@@ -36,6 +36,8 @@ public static partial class Scenes
 		bonus.Set("road", View.Sprite(bonus.transform, "Road", "road").gameObject);
 		levels[4].Set("bonusLevel", bonus);
 
+		// The gate's name begins with the chapter it opens. Its arrows are its own children: a locked gate hides itself
+		// with them (InitWall hides the arrows' parent) and shows itself again when it becomes reachable.
 		var gate = Inspector.Node("2_Gate", map.transform, 0, 2400);
 		var wall = gate.AddComponent<Wallbtn>();
 		var door = View.Sprite(gate.transform, "Door", "open_gate_1");
@@ -51,6 +53,7 @@ public static partial class Scenes
 			.Set("gateFireworks", fireworks);
 		levels[14].Set("wall", wall);
 
+		// Where level 1's avatar stands, until a position is saved.
 		var avatar = View.Sprite(map.transform, "Avatar", "avatar", -150, 190).gameObject.AddComponent<Avatar>();
 		var move = View.Move(avatar.gameObject, Vector3.zero, Vector3.zero, 1, false);
 		move.onFinished.Add(new EventDelegate(avatar, "MooveIsFinished"));
@@ -68,6 +71,7 @@ public static partial class Scenes
 		var noClick = Inspector.Node("NoClickPanel", select.transform);
 		noClick.SetActive(false);
 
+		// The buy button that LevelSelect disables at five lives is the one that buys lives.
 		select.avatar = avatar;
 		select.allwall = new[] { wall };
 		select.Set("lifeLable", View.Label(header.transform, "Lives", "", -300, 0)).Set("lifeTimer", View.Label(header.transform, "LifeTimer", "", -250, 0))
