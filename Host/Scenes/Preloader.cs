@@ -18,6 +18,9 @@ public static partial class Scenes
 		View.Label(lorvoza.transform, "Text", "[first logo]");
 		var bellero = Inspector.Node("BELLEROLogo", preloader.transform);
 		View.Label(bellero.transform, "Text", "[second logo]");
+		// The logos show only on the first launch (AnimatedPreloader turns them on); later trips show the loading view.
+		lorvoza.SetActive(false);
+		bellero.SetActive(false);
 		var loading = Inspector.Node("PreloaderParent", preloader.transform);
 		View.Label(loading.transform, "Text", "Loading...");
 		var gdk = Inspector.Prefab(() =>
