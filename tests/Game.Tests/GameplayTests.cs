@@ -50,8 +50,9 @@ public class GameplayTests
 		GlobalDataKeeper.runtime.usedBost[(int)GlobalDataKeeper.BoostType.Fire_ball_bost] = true;
 		Enter(4);
 		Assert.Equal(new[] { "TaskWindow" }, Windows());
-		Assert.Equal("Get 600 points", Label("ScoreText"));
-		Assert.Equal("4", Label("CollectCount"));
+		var goals = UI.Find("TaskWindow").transform.Find("Goals/Grid");
+		Assert.Equal("Get 600 points", goals.Find("Score").GetComponent<UILabel>().text);
+		Assert.Equal("4", goals.Find("Collect/Count").GetComponent<UILabel>().text);
 		Assert.Equal(0, Time.timeScale);
 		Ok();
 		Assert.Empty(Windows());
@@ -145,7 +146,11 @@ public class GameplayTests
 		TestEnv.Boot();
 		Enter(1);
 		Ok();
-		for (int i = 0; i < 10; i++) Shoot();
+		Shoot(7);
+		Assert.True(GameUI.runtime.Score >= 500);
+		Shoot();
+		Assert.Equal("8", Label("BulletCount"));
+		for (int i = 2; i < 10; i++) Shoot();
 		Player.Wait(1);
 		Assert.NotNull(UI.Find("Fireworks"));
 		Player.Wait(2);
@@ -178,7 +183,7 @@ public class GameplayTests
 		Assert.Equal(0, GameUI.runtime.Score);
 		Assert.Equal(new[] { "LooseWindow" }, Windows());
 		Assert.Equal("20", Label("Price"));
-		Assert.Equal("no", UI.Find("ScoreOk").GetComponent<UISprite>().spriteName);
+		Assert.Equal("no", UI.Find("LooseWindow").transform.Find("Goals/Grid/Score/Ok").GetComponent<UISprite>().spriteName);
 		Player.Tap("btnMore");
 		Player.Wait(0.5f);
 		Assert.Empty(Windows());
@@ -187,17 +192,18 @@ public class GameplayTests
 		for (int i = 0; i < 5; i++) Shoot(2.5f);
 		Player.Wait(1);
 		Player.Tap("btnMore");
-		Assert.True(BuyGoldWin.ReturnTimeScale);
+		Assert.Equal(new[] { "LooseWindow", "BuyGoldWin" }, Windows());
 		Assert.Equal(10, GlobalDataKeeper.goldCount);
 		Assert.Equal(0, Launcher.runtime.bulletsCount);
+		Player.Tap("btnClose");
+		Player.Wait(0.5f);
 		Player.Tap("btnEnd");
 		Player.Wait(0.5f);
 		Assert.Equal(new[] { "TryAgain" }, Windows());
 		Assert.Equal("Level 1", Label("LevelNum"));
-		Player.Tap("btnClose");
+		Player.Tap("btnTry");
 		Player.Wait(0.5f);
-		Assert.Equal("Preloader", Application.loadedLevelName);
-		Assert.Equal("LevelSelect", AnimatedPreloader.levelToload);
+		Assert.Equal(new[] { "StartLevel" }, Windows());
 	}
 
 	[Fact]

@@ -13,7 +13,7 @@ static class LooseWindowPrefab
 		var root = new GameObject("LooseWindow");
 		var win = root.AddComponent<LooseWindow>();
 		View.Label(root.transform, "Title", "Out of balls!");
-		TaskWindowPrefab.TaskInfo(root.transform, true);
+		StartLevelPrefab.TaskInfo(root.transform).looseWin = true;
 		var more = View.Button(root.transform, "btnMore", win, "MoreAtemptClick");
 		win.Set("tween", View.OpenTween(root)).Set("price", View.Label(more.transform, "Price"));
 		View.Button(root.transform, "btnEnd", win, "EndGameClick");
