@@ -271,8 +271,8 @@ namespace UnityEngine
 			if (len <= joint.distance || len == 0) return;
 			Vector2 dir = d * (1 / len);
 			rb.transform.position = new Vector3(anchor.x + dir.x * joint.distance, anchor.y + dir.y * joint.distance, rb.transform.position.z);
-			float out_ = Vector2.Dot(rb.velocity, dir);
-			if (out_ > 0) rb.velocity = rb.velocity - dir * out_;
+			float outward = Vector2.Dot(rb.velocity, dir);
+			if (outward > 0) rb.velocity = rb.velocity - dir * outward;
 		}
 
 		static void Send(Pair p, string message)
