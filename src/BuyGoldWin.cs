@@ -112,7 +112,19 @@ public class BuyGoldWin : MonoBehaviour {
 
 	public void PurchaseItem(int index)
 	{
-		noClickPanel.SetActive(false);
+		BuyableItem pack = goldList[index];
+		Store.Purchase("gold_" + pack.count, delegate(bool paid)
+		{
+			if (paid)
+			{
+				GlobalDataKeeper.goldCount += pack.count;
+				Kontagent.MonetizationTrack(pack.price);
+				string tier = "tier_" + (index + 1);
+				Kontagent.LogEvent((Kontagent.Subtype)System.Enum.Parse(typeof(Kontagent.Subtype), "eco_" + tier), tier);
+				Kontagent.LogEvent((Kontagent.Subtype)System.Enum.Parse(typeof(Kontagent.Subtype), "it_" + tier), tier);
+			}
+			noClickPanel.SetActive(false);
+		});
 	}
 
 	public void CloseWin()

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenScale, TweenAlpha) and EventDelegate. A tween plays while
 // enabled, over `delay` then `duration` seconds of real time (NGUI ignores timeScale), forward or in reverse, shaped by
 // animationCurve; at its end it disables itself and calls its onFinished delegates. EventDelegate calls its target's
-// method by name, non-public ones too.
+// method by name, non-public ones too, with the inspector's parameter object when it has one.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,6 +12,8 @@ public class EventDelegate
 {
 	[SerializeField] internal MonoBehaviour mTarget;
 	[SerializeField] internal string mMethodName;
+	/// <summary>The object handed to a method that takes one (NGUI's delegate parameter), set by the inspector.</summary>
+	[SerializeField] internal UnityEngine.Object mParameter;
 
 	public EventDelegate() { }
 	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
@@ -21,9 +23,10 @@ public class EventDelegate
 		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
 		for (var t = mTarget.GetType(); t != null; t = t.BaseType)
 		{
-			var m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			var args = mParameter == null ? Type.EmptyTypes : new[] { mParameter.GetType() };
+			var m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args, null);
 			if (m == null) continue;
-			try { m.Invoke(mTarget, null); }
+			try { m.Invoke(mTarget, mParameter == null ? null : new object[] { mParameter }); }
 			catch (TargetInvocationException e) { StandIn.Engine.Report(e.InnerException); }
 			return true;
 		}

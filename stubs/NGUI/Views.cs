@@ -30,6 +30,13 @@ namespace StandIn
 			return go;
 		}
 
+		/// <summary>Adds to a button a click delegate that hands the method an object (NGUI's delegate parameter).</summary>
+		public static void OnClick(GameObject button, MonoBehaviour target, string method, Object argument)
+		{
+			var b = button.GetComponent<UIButton>() ?? button.AddComponent<UIButton>();
+			b.onClick.Add(new EventDelegate(target, method) { mParameter = argument });
+		}
+
 		public static UIToggle Toggle(Transform parent, string name, bool value = false, MonoBehaviour target = null, string method = null)
 		{
 			var t = Sprite(parent, name, name).gameObject.AddComponent<UIToggle>();

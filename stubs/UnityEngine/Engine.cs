@@ -27,6 +27,12 @@ namespace StandIn
 		public static bool QuitRequested { get; internal set; }
 		public static float FrameTime = 1f / 60f;
 
+		static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
+		static float realTime;
+
+		/// <summary>Runs an outside service's answer after the given seconds of real time, at the start of a frame.</summary>
+		internal static void After(float seconds, Action answer) { timers.Add(new KeyValuePair<float, Action>(realTime + seconds, answer)); }
+
 		internal static string pendingScene;
 		internal static AsyncOperation pendingAsync;
 		internal static bool inFixed;
@@ -38,6 +44,7 @@ namespace StandIn
 			foreach (var go in sceneObjects.ToArray()) if (go.tr.parent_ == null) DestroyNow(go);
 			sceneObjects.Clear(); live.Clear(); coroutines.Clear(); destroyQueue.Clear(); building.Clear(); Errors.Clear();
 			pendingScene = null; pendingAsync = null; QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
+			timers.Clear(); realTime = 0;
 			Time.Reset();
 			Application.Reset(dataPath, persistentDataPath);
 			Screen.Reset();
@@ -332,6 +339,9 @@ namespace StandIn
 		public static void Step(float dt)
 		{
 			FrameCount++;
+			realTime += dt;
+			foreach (var t in timers.ToArray())
+				if (t.Key <= realTime) { timers.Remove(t); t.Value(); }
 			InputState.BeginFrame(dt);
 			Time.Advance(dt);
 			RunStarts();

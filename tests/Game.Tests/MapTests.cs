@@ -7,14 +7,14 @@ using Xunit;
 public class MapTests
 {
 	/// <summary>Saved progress for a fresh start: the stars of each level from level 1 (0 = open, not won yet).</summary>
-	static void Progress(params int[] stars)
+	internal static void Progress(params int[] stars)
 	{
 		TestEnv.Fresh();
 		for (int i = 0; i < stars.Length; i++) PlayerPrefsX.SetInt("level" + (i + 1), stars[i]);
 	}
 
 	/// <summary>Starts the game with the saved progress and runs to the main menu.</summary>
-	static void Start()
+	internal static void Start()
 	{
 		Player.Start();
 		Player.Wait(9);
@@ -22,7 +22,7 @@ public class MapTests
 	}
 
 	/// <summary>Goes to the map through the preloader, as every way back to the map does.</summary>
-	static void ToMap()
+	internal static void ToMap()
 	{
 		AnimatedPreloader.LoadLevel("LevelSelect");
 		Player.Wait(4);

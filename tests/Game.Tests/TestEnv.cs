@@ -42,6 +42,8 @@ static class TestEnv
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://localhost:1");
 		Engine.Reset(DataPath, PersistentPath);
 		ResetStatics();
+		Store.AnswerForTest(false);
+		Store.Requests.Clear();
 	}
 
 	/// <summary>A fresh start of the game, run until the main menu is up.</summary>

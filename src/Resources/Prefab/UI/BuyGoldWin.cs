@@ -21,12 +21,15 @@ static class BuyGoldWinPrefab
 		for (int i = 0; i < slots; i++)
 		{
 			var slot = View.Sprite(grid.transform, i.ToString(), "gold_pack");
+			View.OnClick(slot.gameObject, win, "BuyBtnClick", slot.gameObject);
 			count[i] = View.Label(slot.transform, "Count", "", -100, 0);
 			bonus[i] = View.Label(slot.transform, "Bonus", "", 0, 0);
 			price[i] = View.Label(slot.transform, "Price", "", 100, 0);
 			anim[i] = slot.gameObject.AddComponent<Animator>();
 		}
 		var noClick = Inspector.Node("NoClickPanel", root.transform);
+		View.Label(noClick.transform, "Text", "Please wait...");
+		noClick.SetActive(false);
 		win.Set("tweenPos", View.OpenTween(root)).Set("price", price).Set("count", count).Set("bonus", bonus).Set("anim", anim)
 			.Set("noClickPanel", noClick).Set("grid", grid).Set("lableSorry", View.Label(root.transform, "Sorry", "The store is not available.").gameObject);
 		View.Button(root.transform, "btnClose", win, "CloseWin");

@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+	static void OpenGoldShopOnTheMap()
+	{
+		MapTests.Progress(3, 0);
+		PlayerPrefsX.SetBool("newBostisShow2", true);
+		MapTests.Start();
+		MapTests.ToMap();
+		Player.Tap("btnAddGold");
+		Player.Wait(0.5f);
+	}
+
+	[Fact]
+	public void AnUnpaidPurchaseBlocksInputThenCreditsNothing()
+	{
+		OpenGoldShopOnTheMap();
+		int gold = GlobalDataKeeper.goldCount;
+		Player.Tap("3");
+		Assert.Equal(new[] { "gold_1200" }, Store.Requests);
+		Assert.NotNull(UI.Find("NoClickPanel"));
+		Player.Wait(0.6f);
+		Assert.Null(UI.Find("NoClickPanel"));
+		Assert.Equal(gold, GlobalDataKeeper.goldCount);
+	}
+
+	[Fact]
+	public void APaidPurchaseCreditsThePackAndLogsTheMonetization()
+	{
+		var server = new GameServer(null, TestEnv.ProxyPort);
+		try
+		{
+			OpenGoldShopOnTheMap();
+			int gold = GlobalDataKeeper.goldCount;
+			Store.AnswerForTest(true);
+			Player.Tap("0");
+			Player.Wait(0.6f);
+			Assert.Equal(gold + 100, GlobalDataKeeper.goldCount);
+			Assert.Null(UI.Find("NoClickPanel"));
+			string[] expected = { "/mtu/?s=" + Client.UID + "&v=99", "n=tier_1&", "st3=store", "st3=currency" };
+			for (int i = 0; i < 100 && !expected.All(e => server.Records.Any(r => r.Contains(e))); i++) Thread.Sleep(50);
+			Assert.All(expected, e => Assert.Contains(server.Records, r => r.Contains(e)));
+		}
+		finally { server.Stop(); }
+	}
+}
