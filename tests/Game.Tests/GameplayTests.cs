@@ -167,7 +167,8 @@ public class GameplayTests
 		Assert.Equal(2, GlobalDataKeeper.lifeCount);
 		Player.Tap("btnNext");
 		Player.Wait(0.5f);
-		Assert.Equal("LevelSelect", AnimatedPreloader.levelToload);
+		Assert.Equal("Comics", AnimatedPreloader.levelToload);
+		Assert.Equal(2, ComicsWindow.comicsNum);
 		Assert.True(LevelSelect.autostartLevel);
 	}
 
