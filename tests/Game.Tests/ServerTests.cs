@@ -70,7 +70,7 @@ public class ServerTests : IDisposable
 		Assert.Equal(2, PlayerPrefsX.GetInt("localizationVersion", 0));
 		Assert.Equal("LevelNum = Stage\n", File.ReadAllText(Path.Combine(TestEnv.PersistentPath, "English.txt")));
 		Assert.Equal(19, GlobalDataKeeper.buyableItems.Count);
-		Assert.Equal(18, GlobalDataKeeper.totalLevel);
+		Assert.Equal(Resources.LoadAll("LevelsXML").Length, GlobalDataKeeper.totalLevel);
 
 		Boot(() => PlayerPrefsX.SetInt("localizationVersion", 5));
 		Assert.Equal(5, PlayerPrefsX.GetInt("localizationVersion", 0));
