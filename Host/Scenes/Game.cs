@@ -70,6 +70,7 @@ public static partial class Scenes
 
 		Cannon(camera);
 		Hud(root);
+		Inspector.Node("HUDFPS").AddComponent<HUDFPS>();
 	}
 
 	static GameObject Wall(Transform parent, string name, string tag, int layer, float x, float y, float width, float height)

@@ -79,6 +79,7 @@ public static partial class Scenes
 			.Set("starProgress", View.Slider<UIProgressBar>(header.transform, "StarProgress", 0)).Set("keySprite", key.gameObject)
 			.Set("btnBuyGold", addLife.GetComponent<UIButton>()).Set("centerChild", center).Set("noClickPanel", noClick)
 			.Set("starTween", flying).Set("dialogController", Dialog(select.transform));
+		Inspector.Node("HUDFPS").AddComponent<HUDFPS>();
 	}
 
 	/// <summary>
