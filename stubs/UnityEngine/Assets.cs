@@ -44,10 +44,12 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		Texture2D tex;
+		/// <summary>The size in world units (the rect over pixels per unit); zero for a placeholder.</summary>
+		internal Vector2 size;
 		public Texture2D texture { get { return tex; } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { tex = texture, name = texture != null ? texture.name : "" };
+			return new Sprite { tex = texture, name = texture != null ? texture.name : "", size = new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit) };
 		}
 	}
 

@@ -74,7 +74,7 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		internal bool _enabled = true;
-		internal bool awakened, enableCalled;
+		[NonSerialized] internal bool awakened, enableCalled;
 		public bool enabled
 		{
 			get { return _enabled; }
@@ -88,7 +88,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool started;
+		[NonSerialized] internal bool started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 	}
 
@@ -134,6 +134,7 @@ namespace UnityEngine
 			c.go = this;
 			components.Add(c);
 			c.name = name;
+			if (c is BoxCollider2D) ((BoxCollider2D)c).FitSprite();
 			Engine.ComponentAdded(c);
 			return c;
 		}

@@ -79,6 +79,12 @@ namespace UnityEngine
 		[SerializeField] internal Vector2 size = new Vector2(1, 1);
 		[SerializeField] internal Vector2 offset;
 		public Vector2 center { get { return offset; } set { offset = value; } }
+		/// <summary>As Unity sizes a box added to an object with a sprite: to the sprite's size.</summary>
+		internal void FitSprite()
+		{
+			var sprite = go.GetComponent<SpriteRenderer>();
+			if (sprite != null && sprite.sprite != null && sprite.sprite.size.x > 0) size = sprite.sprite.size;
+		}
 		/// <summary>The point of the box nearest to p, in world space.</summary>
 		internal Vector2 Nearest(Vector2 p)
 		{
@@ -264,7 +270,8 @@ namespace UnityEngine
 		static void Hold(DistanceJoint2D joint)
 		{
 			var rb = joint.go.GetComponent<Rigidbody2D>();
-			if (rb == null || rb.isKinematic) return;
+			// A joint whose connected body is gone holds nothing (Box2D destroys a body's joints with it).
+			if (rb == null || rb.isKinematic || ((object)joint.connectedBody != null && joint.connectedBody == null)) return;
 			Vector2 anchor = joint.connectedBody != null ? (Vector2)joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor;
 			Vector2 d = rb.transform.position - (Vector3)anchor;
 			float len = d.magnitude;
