@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using StandIn;
 using UnityEngine;
@@ -109,4 +110,64 @@ public class ServerTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	/// <summary>The JSON in the Base64 data payload of a recorded analytics event.</summary>
+	static string Data(string record)
+	{
+		string data = record.Substring(record.IndexOf("&data=") + 6).Split(' ')[0];
+		return Encoding.ASCII.GetString(Convert.FromBase64String(data));
+	}
+
+	[Fact]
+	public void LevelBeginWinAndLossReachTheCollectorWithTheLevelData()
+	{
+		Boot();
+		string uid = Client.UID;
+		GlobalDataKeeper.curLevel = 1;
+		AnimatedPreloader.LoadLevel("Game");
+		Player.Wait(4);
+		Assert.Contains("s=" + uid + "&n=1&", Request("st2=level_begin"));
+		Player.Tap("btnOk");
+		Player.Wait(1);
+		Player.Gui("FPS");
+		Player.Gui("Win 3 star");
+		Player.Wait(0.5f);
+		Player.Tap("btnOk");
+		Player.Wait(1);
+		Assert.Contains("n=1&", Request("st3=Complete&"));
+		string stars = Data(Request("st3=Complete_3_star"));
+		Assert.Contains("\"s\":\"" + uid + "\"", stars);
+		Assert.Contains("\"curent_stars\":3", stars);
+		Assert.Contains("\"highest_level\":", stars);
+		Assert.Contains("\"version\":\"" + OptionsWindow.version + "\"", stars);
+
+		AnimatedPreloader.LoadLevel("Game");
+		Player.Wait(4);
+		Player.Tap("btnOk");
+		Launcher.runtime.IncreaseBullet(1 - Launcher.runtime.GetBulletCount());
+		Player.Touch(500, 300, 1, -300, 0);
+		Player.Touch(500, 300);
+		Player.Wait(4);
+		Assert.Contains("s=" + uid + "&n=1&", Request("st2=level_fail"));
+		Assert.Contains("\"lives\":", Data(Request("st2=level_fail")));
+		Assert.Contains("st3=lost", Request("n=life&"));
+	}
+
+	[Fact]
+	public void GatePassedAndLivesBoughtReachTheCollector()
+	{
+		Boot();
+		string uid = Client.UID;
+		for (int n = 1; n <= 15; n++) GlobalDataKeeper.runtime.levelStatus[n] = n < 15 ? 2 : 0;
+		GlobalDataKeeper.curLevel = 15;
+		GlobalDataKeeper.runtime.SetLevelStatusAndOpenNext(3);
+		GlobalDataKeeper.lifeCount = 1;
+		LevelSelect.autostartLevel = false;
+		AnimatedPreloader.LoadLevel("LevelSelect");
+		Player.Wait(8);
+		Assert.Contains("s=" + uid + "&n=stargate_1_passed&", Request("st2=stargates"));
+		Player.Tap("btnAddLife");
+		Player.Wait(0.5f);
+		Player.Tap("btnBuy");
+		Assert.Contains("st2=premium_currency_spend&st3=pre_level", Request("s=" + uid + "&n=plus_five_lives&"));
+	}
 }

@@ -50,4 +50,24 @@ public class ShopTests
 		}
 		finally { server.Stop(); }
 	}
+
+	[Fact]
+	public void TheGameHudOpensTheGoldShopPausedAndClosingItResumes()
+	{
+		TestEnv.Boot();
+		GlobalDataKeeper.curLevel = 1;
+		AnimatedPreloader.LoadLevel("Game");
+		Player.Wait(4);
+		Player.Tap("btnOk");
+		Player.Wait(0.5f);
+		Player.Tap("btnBuyGold");
+		Player.Wait(0.5f);
+		Assert.NotNull(UI.Find("BuyGoldWin"));
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal("$ 0.99", UI.Find("0").transform.Find("Price").GetComponent<UILabel>().text);
+		Player.Tap("btnClose");
+		Player.Wait(0.5f);
+		Assert.Null(UI.Find("BuyGoldWin"));
+		Assert.Equal(1, Time.timeScale);
+	}
 }
