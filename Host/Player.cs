@@ -72,7 +72,8 @@ public static class Player
 
 	public static void Pause(bool paused) { Engine.SendPause(paused); }
 
-	/// <summary>The screen as text: the scene, the open windows, the visible labels, sounds playing and IMGUI.</summary>
+	/// <summary>The screen as text: the scene, the open windows, the visible labels, the controls to tap or type into,
+	/// the sounds playing and IMGUI.</summary>
 	public static string Show()
 	{
 		var lines = new List<string>();
@@ -86,6 +87,9 @@ public static class Player
 		foreach (var go in Engine.Objects.ToArray())
 			if (go.transform.parent == null && go.activeInHierarchy)
 				foreach (var label in UI.Labels(go)) lines.Add("  " + go.name + "/" + label);
+		var controls = Engine.Objects.Where(o => o.activeInHierarchy && (o.GetComponent<UIButton>() != null || o.GetComponent<UIToggle>() != null
+			|| o.GetComponent<UIInput>() != null || o.GetComponent<UIProgressBar>() != null || o.GetComponent<UIPopupList>() != null)).Select(o => o.name).Distinct();
+		lines.Add("controls: " + string.Join(", ", controls));
 		var sounds = Engine.Objects.Select(o => o.GetComponent<AudioSource>()).Where(a => a != null && a.isPlaying).Select(a => a.clip.name).Distinct();
 		lines.Add("playing: " + string.Join(", ", sounds));
 		if (StandIn.Gui.Screen.Count > 0) lines.Add("gui: " + string.Join(" | ", StandIn.Gui.Screen));
