@@ -352,10 +352,9 @@ public class GameController : MonoBehaviour {
                     {                        SuckerGem suk = newScump.GetComponent<SuckerGem>();
                         suk.pointCount = levelSetting.allScump[i].suckerCount;
                         suk.isRotating = levelSetting.allScump[i].canRotating;                    }                }
-                // The entry is removed so it cannot fire twice. Removing inside a forward loop
-                // shifts the next entry into slot i, and that entry is not checked during this
-                // score change.
-                levelSetting.allScump.RemoveAt(i);
+                // The entry is removed so it cannot fire twice; the index steps back so the entry
+                // shifted into slot i is checked during this score change too.
+                levelSetting.allScump.RemoveAt(i--);
                 if (!evilMan.activeSelf)                {
                     evilMan.SetActive(true);                }            }        }    }
 

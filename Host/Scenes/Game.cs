@@ -197,6 +197,11 @@ public static partial class Scenes
 		var ui = hud.gameObject.AddComponent<GameUI>();
 		foreach (var button in new[] { View.Button(hud, "btnPause", ui, "PauseClick"), View.Button(hud, "btnOptions", ui, "OptionsClick"), View.Button(hud, "btnBuyGold", ui, "BuyGoldClick") })
 			button.tag = "btns";
+		var boosts = View.Grid(hud, "Boosts", 0, 90, 1).transform;
+		HudBoost(boosts, "Aim", GlobalDataKeeper.BoostType.Aim_bost, BuyableItem.Type.Aim, "bost_aim_1", "AimDesc");
+		HudBoost(boosts, "AntiBoost", GlobalDataKeeper.BoostType.Anti_boost_bost, BuyableItem.Type.AntiBoostsDeactivator, "bost_button_1", "DeactivBoostDesc");
+		HudBoost(boosts, "FireBullet", GlobalDataKeeper.BoostType.Fire_bullet_bost, BuyableItem.Type.FireBullet, "bost_fireshot_1", "FireShotBoostDesc");
+		HudBoost(boosts, "IceBomb", GlobalDataKeeper.BoostType.Ice_bomb_bost, BuyableItem.Type.FreezingBomb, "bost_ice_bomb_1", "Ice bomb freezes everything around when it explodes");
 		ui.Set("bulletLable", bullets).Set("bulletTweenAlpha", View.Fade(bullets.gameObject, 1, 0.3f, 0.5f, false, UITweener.Style.PingPong))
 			.Set("lastBallText", lastBallBlink).Set("scoreLable", View.Label(hud, "Score")).Set("goldCount", View.Label(hud, "Gold"))
 			.Set("scoreTask", scoreTask).Set("levelNumber", View.Label(hud, "LevelNumber")).Set("enemyProgressBar", healthBar)
@@ -214,7 +219,27 @@ public static partial class Scenes
 				var icon = View.Sprite(null, "SpawnIcon");
 				icon.gameObject.AddComponent<SpawnIcon>().Set("icon", icon);
 				return icon.gameObject;
+			}).transform)
+			.Set("circleForIceBomb", Inspector.Prefab(() =>
+			{
+				var bomb = new GameObject("IceBomb");
+				var blow = bomb.AddComponent<TweenScale>().Set("to", new Vector3(2, 2, 1));
+				blow.duration = 0.5f;
+				blow.enabled = false;
+				blow.onFinished.Add(new EventDelegate(bomb.AddComponent<IceBomb>().Set("tscale", blow), "BlowUpBomb"));
+				return bomb;
 			}).transform);
+	}
+
+	/// <summary>An in-game boost button of the HUD's boost bar: its icon and the stock in its circle.</summary>
+	static void HudBoost(Transform parent, string name, GlobalDataKeeper.BoostType type, BuyableItem.Type item, string icon, string tooltip)
+	{
+		var button = View.Button(parent, "Boost" + name);
+		button.tag = "btns";
+		button.GetComponent<UISprite>().spriteName = icon;
+		var circle = View.Sprite(button.transform, "Circle", "plane_number_1", 30, -30);
+		button.AddComponent<BtnBoost>().Set("countLable", View.Label(circle.transform, "Count")).Set("bostIcon", button.GetComponent<UISprite>())
+			.Set("circleOnLable", circle.gameObject).Set("curTypeBost", type).Set("inetType", item).Set("tooltipText", tooltip).Set("isGameBost", true);
 	}
 
 	static Sprite[] Sprites(params string[] names)

@@ -6,7 +6,7 @@ using Xunit;
 public class GameplayTests
 {
 	/// <summary>Loads the Game scene for the level, as the start window does, and runs until the TaskWindow is up.</summary>
-	static void Enter(int level)
+	internal static void Enter(int level)
 	{
 		GlobalDataKeeper.curLevel = level;
 		AnimatedPreloader.LoadLevel("Game");
@@ -14,33 +14,33 @@ public class GameplayTests
 		Assert.Equal("Game", Application.loadedLevelName);
 	}
 
-	static void Ok()
+	internal static void Ok()
 	{
 		Player.Tap("btnOk");
 		Player.Wait(0.5f);
 	}
 
 	/// <summary>A short tap fires along the last aim; then the ball's flight.</summary>
-	static void Shoot(float seconds = 3)
+	internal static void Shoot(float seconds = 3)
 	{
 		Player.Touch(500, 300);
 		Player.Wait(seconds);
 	}
 
-	static string[] Windows()
+	internal static string[] Windows()
 	{
 		var parent = MenuController.runtime.parent.transform;
 		return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).name).ToArray();
 	}
 
-	static string Label(string name) { return UI.Find(name).GetComponent<UILabel>().text; }
+	internal static string Label(string name) { return UI.Find(name).GetComponent<UILabel>().text; }
 
-	static T[] Live<T>() where T : Component
+	internal static T[] Live<T>() where T : Component
 	{
 		return Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
 	}
 
-	static Rigidbody2D[] BallsInFlight() { return Live<Bullet>().Select(b => b.GetComponent<Rigidbody2D>()).Where(r => r != null).ToArray(); }
+	internal static Rigidbody2D[] BallsInFlight() { return Live<Bullet>().Select(b => b.GetComponent<Rigidbody2D>()).Where(r => r != null).ToArray(); }
 
 	[Fact]
 	public void TheLevelIsBuiltFromItsFileAndWaitsForTheTaskWindow()
@@ -124,6 +124,7 @@ public class GameplayTests
 		TestEnv.Boot();
 		Enter(2);
 		Ok();
+		Player.Tap("btnNext");
 		var urn = GameController.runtime.urns[2];
 		var cap = urn.transform.Find("Cap");
 		Shoot();

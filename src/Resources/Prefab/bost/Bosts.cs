@@ -10,6 +10,9 @@ static class BostsPrefab
 	[Prefab("Prefab/bost/Fire_ball_bost")]
 	static GameObject FireBall() { return Bost(GlobalDataKeeper.BoostType.Fire_ball_bost); }
 
+	[Prefab("Prefab/bost/Open_urn_bost")]
+	static GameObject OpenUrn() { return Bost(GlobalDataKeeper.BoostType.Open_urn_bost); }
+
 	internal static GameObject Bost(GlobalDataKeeper.BoostType type)
 	{
 		var root = new GameObject(type.ToString());
