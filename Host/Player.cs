@@ -72,7 +72,8 @@ public static class Player
 
 	public static void Pause(bool paused) { Engine.SendPause(paused); }
 
-	/// <summary>The screen as text: the scene, the open windows, the visible labels, sounds playing and IMGUI.</summary>
+	/// <summary>The screen as text: the scene, the open windows (the level editor's too), the chips on the field, the visible
+	/// labels, sounds playing and IMGUI.</summary>
 	public static string Show()
 	{
 		var lines = new List<string>();
@@ -83,6 +84,13 @@ public static class Player
 			foreach (Transform w in Children(MenuController.runtime.parent.transform)) windows.Add(w.name);
 			lines.Add("windows: " + (windows.Count > 0 ? string.Join(", ", windows) : "none"));
 		}
+		if (GenWinController.runtime != null)
+		{
+			var open = Children(GenWinController.runtime.parent.transform).Where(w => Enum.IsDefined(typeof(GenWinController.Window), w.name));
+			lines.Add("editor windows: " + (open.Any() ? string.Join(", ", open.Select(w => w.name)) : "none"));
+		}
+		var chips = Engine.Objects.Where(o => o.activeInHierarchy && (o.GetComponent<BaseObstacles>() != null || o.GetComponent<Bosts>() != null || o.GetComponent<BaseAntiBosts>() != null));
+		if (chips.Any()) lines.Add("field: " + string.Join(", ", chips.Select(Chip)));
 		foreach (var go in Engine.Objects.ToArray())
 			if (go.transform.parent == null && go.activeInHierarchy)
 				foreach (var label in UI.Labels(go)) lines.Add("  " + go.name + "/" + label);
@@ -90,6 +98,15 @@ public static class Player
 		lines.Add("playing: " + string.Join(", ", sounds));
 		if (StandIn.Gui.Screen.Count > 0) lines.Add("gui: " + string.Join(" | ", StandIn.Gui.Screen));
 		return string.Join(Environment.NewLine, lines);
+	}
+
+	/// <summary>A chip on the field: its group (if any), name, position and turn.</summary>
+	static string Chip(GameObject go)
+	{
+		var t = go.transform;
+		string group = t.parent != null && t.parent.GetComponent<GroupInspector>() != null ? t.parent.name + "/" : "";
+		float turn = t.rotation.eulerAngles.z;
+		return string.Format(CultureInfo.InvariantCulture, "{0}{1} ({2:F2}, {3:F2}){4}", group, go.name, t.position.x, t.position.y, Math.Abs(turn) > 0.01f ? string.Format(CultureInfo.InvariantCulture, " {0:F0}°", turn) : "");
 	}
 
 	static IEnumerable<Transform> Children(Transform t)

@@ -12,8 +12,16 @@ public static partial class Scenes
 	/// </summary>
 	static void Game()
 	{
-		var camera = MainCamera();
 		Transform root;
+		Play(out root);
+		Inspector.Node("HUDFPS").AddComponent<HUDFPS>();
+	}
+
+	/// <summary>The objects of a level being played (all of the Game scene but its debug overlay); the generator scene's
+	/// play mode uses them too. Returns the field, the chips' parent.</summary>
+	static Transform Play(out Transform root)
+	{
+		var camera = MainCamera();
 		UIRoot(out root);
 		int obstacles = LayerMask.NameToLayer("obstacles");
 
@@ -70,7 +78,7 @@ public static partial class Scenes
 
 		Cannon(camera);
 		Hud(root);
-		Inspector.Node("HUDFPS").AddComponent<HUDFPS>();
+		return field.transform;
 	}
 
 	static GameObject Wall(Transform parent, string name, string tag, int layer, float x, float y, float width, float height)

@@ -1,8 +1,9 @@
 // Stand-in for NGUI's widgets and controls (global namespace, as NGUI has them): UILabel, UISprite, UI2DSprite,
 // UITexture, UIAtlas, UIButton, UIToggle, UIInput, UIPopupList, UIProgressBar/UISlider, UIGrid, UIScrollView,
-// UICenterOnChild, UISpriteAnimation. Nothing is drawn; each keeps its state. A tap (StandIn.UI.Tap) sends OnPress and
-// OnClick to the object, which fires a UIButton's or UIToggle's delegates; a change of value fires onChange with
-// `current` set. The click delegates a prefab or scene wires are the private `onClick` lists.
+// UICenterOnChild, UISpriteAnimation, UIForwardEvents. Nothing is drawn; each keeps its state. A tap (StandIn.UI.Tap)
+// sends OnPress and OnClick to the object, which fires a UIButton's or UIToggle's delegates; a change of value fires
+// onChange with `current` set, and typing into an input (StandIn.UI.Type) then submits it (onSubmit). The click and
+// submit delegates a prefab or scene wires are the private `onClick` and `onSubmit` lists.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -122,6 +123,7 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 	[SerializeField] internal string mValue = "";
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	[SerializeField] internal List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public bool isSelected { get; set; }
 	public string value
 	{
@@ -135,6 +137,13 @@ public class UIInput : MonoBehaviour
 			EventDelegate.Execute(onChange);
 			current = prev;
 		}
+	}
+	internal void Submit()
+	{
+		var prev = current;
+		current = this;
+		EventDelegate.Execute(onSubmit);
+		current = prev;
 	}
 }
 
@@ -226,6 +235,14 @@ public class UICenterOnChild : MonoBehaviour
 }
 
 public class UISpriteAnimation : MonoBehaviour { }
+
+/// <summary>Passes the object's presses on to the target (a scene sets which events it forwards).</summary>
+public class UIForwardEvents : MonoBehaviour
+{
+	public GameObject target;
+	public bool onPress;
+	void OnPress(bool pressed) { if (onPress && target != null) target.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver); }
+}
 
 namespace StandIn
 {

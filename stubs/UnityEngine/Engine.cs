@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's runtime: the scene, the object lifecycle (Awake, OnEnable/OnDisable, Start, Update,
-// FixedUpdate, LateUpdate, OnGUI, OnDestroy, OnApplicationPause), coroutines, Destroy at the end of the frame and scene
-// loading. The host (Host/, tests) registers the scene builders and runs frames through this class.
+// FixedUpdate, LateUpdate, OnGUI, OnDestroy, OnApplicationPause), the mouse message OnMouseUp, coroutines, Destroy at
+// the end of the frame and scene loading. The host (Host/, tests) registers the scene builders and runs frames through
+// this class.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -357,6 +358,7 @@ namespace StandIn
 				inFixed = false;
 			}
 			RunStarts();
+			InputState.SendMouseEvents();
 			Broadcast("Update");
 			Resume(Phase.Update);
 			foreach (var go in sceneObjects.ToArray())

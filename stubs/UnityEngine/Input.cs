@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Input, Touch and Camera. The host sets the player's input (InputState) and the frame loop
 // reports it to the scripts: one touch with its phase and movement (the mouse follows it, as Unity's
-// simulateMouseWithTouches does), the mouse pointer and buttons, keys held and pressed this frame.
+// simulateMouseWithTouches does), the mouse pointer and buttons, keys held and pressed this frame, and the mouse
+// message OnMouseUp to the collider the button went down on.
 // Camera maps screen pixels to the world orthographically (Screen 1024x768, 100 pixels to a unit by default).
 using System.Collections.Generic;
 using StandIn;
@@ -83,7 +84,8 @@ namespace StandIn
 	public static class InputState
 	{
 		internal static Vector3 mouse, mouseDelta;
-		internal static bool touching, mouseHeld, mouseDown;
+		internal static bool touching, mouseHeld, mouseDown, mouseUp;
+		static GameObject pressedOn;
 		internal static Touch touch;
 		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> latched = new HashSet<KeyCode>();
@@ -96,7 +98,8 @@ namespace StandIn
 		internal static void Clear()
 		{
 			mouse = mouseDelta = lastMouse = Vector3.zero;
-			touching = mouseHeld = mouseDown = touchPending = false;
+			touching = mouseHeld = mouseDown = mouseUp = touchPending = false;
+			pressedOn = null;
 			held.Clear(); down.Clear(); latched.Clear(); presses.Clear();
 		}
 
@@ -118,6 +121,7 @@ namespace StandIn
 
 		internal static void BeginFrame(float dt)
 		{
+			bool wasHeld = mouseHeld;
 			down.Clear(); held.Clear();
 			held.UnionWith(latched);
 			if (presses.Count > 0) { var k = presses.Dequeue(); down.Add(k); held.Add(k); }
@@ -142,8 +146,27 @@ namespace StandIn
 					mouse = touch.pos;
 				}
 			}
+			mouseUp = wasHeld && !mouseHeld;
 			mouseDelta = mouse - lastMouse;
 			lastMouse = mouse;
+		}
+
+		/// <summary>As Unity does before Update: the topmost collider under the pointer when button 0 goes down gets
+		/// OnMouseUp on the frame the button comes up, wherever the pointer is then.</summary>
+		internal static void SendMouseEvents()
+		{
+			if (mouseDown)
+			{
+				var camera = Camera.main;
+				var hit = camera != null ? Physics2D.Topmost(camera.ScreenToWorldPoint(mouse)) : null;
+				pressedOn = hit != null ? hit.gameObject : null;
+			}
+			if (mouseUp && pressedOn != null)
+			{
+				var go = pressedOn;
+				pressedOn = null;
+				go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+			}
 		}
 		internal static void EndFrame() { }
 	}

@@ -158,6 +158,14 @@ namespace UnityEngine
 			foreach (var c in Colliders(~(1 << 2))) if (c.Contains(origin, 0)) return new RaycastHit2D { col = c };
 			return new RaycastHit2D();
 		}
+		/// <summary>The collider at the point nearest the camera (lowest z), as the mouse messages pick it.</summary>
+		internal static Collider2D Topmost(Vector2 point)
+		{
+			Collider2D top = null;
+			foreach (var c in Colliders(~(1 << 2)))
+				if (c.Contains(point, 0) && (top == null || c.transform.position.z < top.transform.position.z)) top = c;
+			return top;
+		}
 
 		// ---- dynamics ----
 
