@@ -124,6 +124,7 @@ public class GameplayTests
 		TestEnv.Boot();
 		Enter(2);
 		Ok();
+		Player.Tap("btnNext");
 		var urn = GameController.runtime.urns[2];
 		var cap = urn.transform.Find("Cap");
 		Shoot();
