@@ -488,4 +488,44 @@ public class EditorTests
 		Player.Wait(0.5f);
 		Assert.True(GameController.runtime != played && GameController.runtime.enabled && Shown("TaskWindow"));
 	}
+
+	[Fact]
+	public void InSceneEditorsSetAnAntiBoostsScoreASuckersArmsAndTurnATiledWallsHeightAndAChainsLinks()
+	{
+		Edit();
+		Player.Tap("btnBoosts");
+		Place("btnBlackHole", -2, -1);
+		Player.Gui("0", "750");
+		Player.Wait(0.1f);
+		Assert.Equal(750, Engine.Objects.Single(o => o.GetComponent<BlackHole>() != null).GetComponent<BlackHole>().scoreToFire);
+		Place("btnSucer", 1, -1);
+		var sucker = Engine.Objects.Single(o => o.GetComponent<SuckerGem>() != null).GetComponent<SuckerGem>();
+		Player.Gui(sucker.pointCount.ToString(), "6");
+		Player.Gui("R");
+		Assert.Equal(6, sucker.pointCount);
+		Assert.True(sucker.isRotating);
+
+		Player.Tap("btnObstracles");
+		Place("btnWallTiled", -2, 1);
+		var wall = Engine.Objects.Single(o => o.GetComponent<TiledSprite>() != null).GetComponent<TiledSprite>();
+		Player.Gui(wall.height.ToString(), "250");
+		Assert.Equal(250, wall.height);
+		Assert.Equal(250, wall.GetComponent<SpriteRenderer>().sprite.texture.height);
+
+		Place("btn_chain", 2, 1);
+		int links = Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<ChainElement>() != null);
+		Player.Gui("");
+		var panel = Gui.Screen.ToList();
+		string count = panel[panel.IndexOf("label Element Count") + 1].Substring("field ".Length);
+		Player.Gui(count, "7");
+		Player.Gui("Rebild");
+		Player.Wait(0.1f);
+		Assert.Equal(links + 6, Engine.Objects.Count(o => o.activeInHierarchy && o.GetComponent<ChainElement>() != null));
+
+		Player.Tap("btnSave");
+		string saved = Saved(1);
+		Assert.Contains("name=\"BlackHole\" scores=\"750\"", saved);
+		Assert.Contains("suckerCount=\"6\" canRotating=\"True\"", saved);
+		Assert.Contains("higth=\"250\"", saved);
+	}
 }

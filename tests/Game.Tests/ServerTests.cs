@@ -118,14 +118,18 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void LevelBeginWinAndLossReachTheCollectorWithTheLevelData()
+	public void LevelBeginBoostUsedWinAndLossReachTheCollectorWithTheirData()
 	{
 		Boot();
 		string uid = Client.UID;
 		GlobalDataKeeper.curLevel = 1;
+		GlobalDataKeeper.runtime.usedBost[(int)GlobalDataKeeper.BoostType.Fire_ball_bost] = true;
 		AnimatedPreloader.LoadLevel("Game");
 		Player.Wait(4);
 		Assert.Contains("s=" + uid + "&n=1&", Request("st2=level_begin"));
+		string used = Request("n=fire_boost_used&");
+		Assert.Contains("st2=item_removed&st3=used", used);
+		Assert.Contains("\"Fire_ball_bost\":3", Data(used));
 		Player.Tap("btnOk");
 		Player.Wait(1);
 		Player.Gui("FPS");

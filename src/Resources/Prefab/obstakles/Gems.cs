@@ -83,7 +83,7 @@ static class GemsPrefab
 		return fruit;
 	}
 
-	static GameObject Box(BaseObstacles gem, float width, float height)
+	internal static GameObject Box(BaseObstacles gem, float width, float height)
 	{
 		gem.canRotate = true;
 		gem.gameObject.AddComponent<BoxCollider2D>().Set("size", new Vector2(width, height));

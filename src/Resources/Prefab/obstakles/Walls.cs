@@ -32,7 +32,7 @@ static class WallsPrefab
 		return wall;
 	}
 
-	static GameObject Wall(string name)
+	internal static GameObject Wall(string name)
 	{
 		var wall = new GameObject(name);
 		wall.layer = LayerMask.NameToLayer("obstacles");
