@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static TestEnv;
 
 public class BootTests
 {
@@ -11,11 +12,6 @@ public class BootTests
 		return Engine.Objects.Select(o => o.GetComponent<AudioSource>()).Any(a => a != null && a.isPlaying && a.clip.name == clip);
 	}
 
-	static string[] Windows()
-	{
-		var parent = MenuController.runtime.parent.transform;
-		return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).name).ToArray();
-	}
 
 	[Fact]
 	public void FirstLaunchShowsTheLogosLoadsTheDataAndOpensTheMainMenu()

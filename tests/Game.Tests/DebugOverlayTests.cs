@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static TestEnv;
 
 public class DebugOverlayTests
 {
@@ -17,11 +18,6 @@ public class DebugOverlayTests
 		Assert.Equal(new[] { "startBranding", "showMoreGames", "showSupport", "startAds" }, bfgManager.Calls);
 	}
 
-	static string[] Windows()
-	{
-		var parent = MenuController.runtime.parent.transform;
-		return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).name).ToArray();
-	}
 
 	[Fact]
 	public void FpsButtonShowsTheGameCheatsThatWinAndGiveBallsAndGold()

@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static TestEnv;
 
 public class GameplayTests
 {
@@ -27,11 +28,6 @@ public class GameplayTests
 		Player.Wait(seconds);
 	}
 
-	internal static string[] Windows()
-	{
-		var parent = MenuController.runtime.parent.transform;
-		return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).name).ToArray();
-	}
 
 	internal static string Label(string name) { return UI.Find(name).GetComponent<UILabel>().text; }
 

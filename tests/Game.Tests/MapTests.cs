@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static TestEnv;
 
 public class MapTests
 {
@@ -43,11 +44,6 @@ public class MapTests
 		}
 	}
 
-	static string[] Windows()
-	{
-		var parent = MenuController.runtime.parent.transform;
-		return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).name).ToArray();
-	}
 
 	static string Text(string name)
 	{

@@ -6,6 +6,7 @@ using System.Threading;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static TestEnv;
 
 /// <summary>
 /// The obstacles, the field boosts, the boosts a ball earns and the cap, fruit and chip-collect missions, each on a
@@ -68,7 +69,7 @@ public class ObstacleTests
 		GameplayTests.Shoot();
 		Assert.True(simple2 == null);
 		Assert.True(ScoreReached);
-		Assert.Empty(GameplayTests.Windows());
+		Assert.Empty(Windows());
 		Assert.Equal(4, Launcher.runtime.bulletsCount);
 		// The next ball bounces down through the stack below: wings, column, triple and the three bricks and base of the ten gem.
 		GameplayTests.Shoot(12);
@@ -77,7 +78,7 @@ public class ObstacleTests
 		Assert.Empty(Live<Bosts>());
 		Assert.Equal(new[] { "1/1", "1/1" }, new[] { Goal("ten_Gem"), Goal("triple_Gem") });
 		Player.Wait(5);
-		Assert.Equal(new[] { "CongratulationWin" }, GameplayTests.Windows());
+		Assert.Equal(new[] { "CongratulationWin" }, Windows());
 	}
 
 	[Fact]
@@ -230,9 +231,9 @@ public class ObstacleTests
 		Aim(150);
 		for (int i = 1; i < 10; i++) GameplayTests.Shoot(2.5f);
 		Player.Wait(1);
-		Assert.Empty(GameplayTests.Windows());
+		Assert.Empty(Windows());
 		Player.Wait(2);
-		Assert.Equal(new[] { "LooseWindow" }, GameplayTests.Windows());
+		Assert.Equal(new[] { "LooseWindow" }, Windows());
 		Assert.True(ScoreReached);
 	}
 
@@ -307,7 +308,7 @@ public class ObstacleTests
 		Assert.Equal(placed + 1, Live<Bosts>().Length);
 		for (int i = 5; i < 8; i++) GameplayTests.Shoot(2.5f);
 		Player.Wait(2);
-		Assert.Equal(new[] { "LooseWindow" }, GameplayTests.Windows());
+		Assert.Equal(new[] { "LooseWindow" }, Windows());
 		Assert.True(ScoreReached);
 	}
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static TestEnv;
 using static GameplayTests;
 
 public class SpecialsTests

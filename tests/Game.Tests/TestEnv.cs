@@ -46,6 +46,13 @@ static class TestEnv
 		Store.Requests.Clear();
 	}
 
+	/// <summary>The windows open under MenuController, bottom to top.</summary>
+	public static string[] Windows()
+	{
+		var parent = MenuController.runtime.parent.transform;
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, parent.childCount), i => parent.GetChild(i).name));
+	}
+
 	/// <summary>A fresh start of the game, run until the main menu is up.</summary>
 	public static void Boot()
 	{
