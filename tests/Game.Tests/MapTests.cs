@@ -197,7 +197,7 @@ public class MapTests
 		Assert.Equal("5/30", Text("Stars"));
 		// Level 3 unlocks the score boost: it is announced, then the level's first-clear reward is granted.
 		Assert.Equal(new[] { "NewBostWin" }, Windows());
-		Assert.Equal("ScoreBoost", Text("Name"));
+		Assert.Equal("Score boost", Text("Name"));
 		Player.Tap("btnClose");
 		Player.Wait(0.5f);
 		Assert.Equal(new[] { "RewardWindow" }, Windows());
