@@ -39,6 +39,14 @@ public class EventDelegate
 		if (list == null) return;
 		foreach (var d in list.ToArray()) if (d != null) d.Execute();
 	}
+	/// <summary>Runs the delegates with the widget's static `current` set to the sender, as NGUI does while it notifies.</summary>
+	internal static void Execute<T>(List<EventDelegate> list, ref T current, T sender) where T : class
+	{
+		var prev = current;
+		current = sender;
+		Execute(list);
+		current = prev;
+	}
 	internal bool Same(EventDelegate other)
 	{
 		return other != null && (ReferenceEquals(this, other) || (mTarget == other.mTarget && mMethodName == other.mMethodName));
@@ -99,10 +107,7 @@ public abstract class UITweener : MonoBehaviour
 		Sample(factor);
 		if (!finished) return;
 		enabled = false;
-		var prev = current;
-		current = this;
-		EventDelegate.Execute(onFinished);
-		current = prev;
+		EventDelegate.Execute(onFinished, ref current, this);
 	}
 
 	void Sample(float f) { OnUpdate(animationCurve != null ? animationCurve.Evaluate(f) : f); }

@@ -74,10 +74,7 @@ public class UIButton : MonoBehaviour
 	void OnClick()
 	{
 		if (!enabled) return;
-		var prev = current;
-		current = this;
-		EventDelegate.Execute(onClick);
-		current = prev;
+		EventDelegate.Execute(onClick, ref current, this);
 	}
 }
 
@@ -105,10 +102,7 @@ public class UIToggle : MonoBehaviour
 	}
 	void Changed()
 	{
-		var prev = current;
-		current = this;
-		EventDelegate.Execute(onChange);
-		current = prev;
+		EventDelegate.Execute(onChange, ref current, this);
 	}
 	void OnClick()
 	{
@@ -132,18 +126,12 @@ public class UIInput : MonoBehaviour
 		{
 			if (mValue == (value ?? "")) return;
 			mValue = value ?? "";
-			var prev = current;
-			current = this;
-			EventDelegate.Execute(onChange);
-			current = prev;
+			EventDelegate.Execute(onChange, ref current, this);
 		}
 	}
 	internal void Submit()
 	{
-		var prev = current;
-		current = this;
-		EventDelegate.Execute(onSubmit);
-		current = prev;
+		EventDelegate.Execute(onSubmit, ref current, this);
 	}
 }
 
@@ -160,10 +148,7 @@ public class UIPopupList : MonoBehaviour
 		{
 			if (mSelected == value) return;
 			mSelected = value;
-			var prev = current;
-			current = this;
-			EventDelegate.Execute(onChange);
-			current = prev;
+			EventDelegate.Execute(onChange, ref current, this);
 		}
 	}
 }
