@@ -68,6 +68,7 @@ public class BostWin : BuyableItemBase
 				Debug.Log((int)bitem.type);
 				// Sets the boost count to the pack size rather than adding to it.
 				GlobalDataKeeper.runtime.countBosts[(int)bitem.type] = bitem.count;
+				SendStatistic(bitem.type);
 				
 				BtnCloseClick();
 			}
@@ -154,7 +155,7 @@ public class BostWin : BuyableItemBase
 					break;
 				case BuyableItem.Type.AntiBoostsDeactivator:
 					Kontagent.LogEvent(Kontagent.Subtype.eco_buy_deactivation_boost, "buy_deactivation_boost", Kontagent.DataType.bost);
-					Kontagent.LogEvent(Kontagent.Subtype.it_deactivation_boost_used, "buy_deactivation_boost", Kontagent.DataType.bost);
+					Kontagent.LogEvent(Kontagent.Subtype.it_buy_deactivation_boost, "buy_deactivation_boost", Kontagent.DataType.bost);
 					break;
 			}
 		}

@@ -178,6 +178,8 @@ public class GameUI : MonoBehaviour {
 			}
 			if (val == 1)
 				lastBallText.gameObject.SetActive (true);
+			else if (val > 1)
+				lastBallText.gameObject.SetActive (false);
 		} else if (bulletTweenAlpha.enabled) {
 			bulletTweenAlpha.enabled = false;
 			bulletLable.alpha = 1f;

@@ -29,7 +29,7 @@ public class GroupCreator : MonoBehaviour {
 
     bool isCircles;
     bool isHorizontal    = true;
-    List<string> nameSprite;
+    List<string> nameSprite = new List<string>();
 
 
 

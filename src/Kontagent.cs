@@ -118,6 +118,7 @@ public class Kontagent
         { Subtype.it_freeball_boost_used, "&st1=items&st2=item_removed&st3=used"},
         { Subtype.it_busket_boost_used, "&st1=items&st2=item_removed&st3=used"},
         { Subtype.it_powershot_boost_used, "&st1=items&st2=item_removed&st3=used" },
+        { Subtype.it_aim_boost_used, "&st1=items&st2=item_removed&st3=used" },
         { Subtype.it_deactivation_boost_used, "&st1=items&st2=item_removed&st3=used" },
         { Subtype.it_currency_used, "&st1=items&st2=item_removed&st3=used"},
         { Subtype.it_life_lost, "&st1=items&st2=item_removed&st3=lost"}
@@ -125,8 +126,7 @@ public class Kontagent
     };
 
     /// <summary>
-    /// Enum order matters to nothing here; lookups go through EventHierarchy, where
-    /// it_aim_boost_used has no entry, so logging it sends nothing.
+    /// Enum order matters to nothing here; lookups go through EventHierarchy.
     /// </summary>
     public enum Subtype
     {

@@ -63,7 +63,7 @@ public class TaskInfoController : MonoBehaviour {
 
 	/// <summary>
 	/// Static so the loaded settings survive window re-creation; Load only replaces them when the
-	/// level number changes.
+	/// level number changes, and in the editor, where the level may have been edited, each time.
 	/// </summary>
 	private static LevelSettings levelsettings;
 	private static int lastLoadLevel;
@@ -175,7 +175,7 @@ public class TaskInfoController : MonoBehaviour {
 			//Открыть окно после миссии
 			levelsettings = GlobalDataKeeper.GetLevelByName("level_" + lastLoadLevel);
 		}
-		else if (GenWindow.runtime != null && lastLoadLevel != GenWindow.levelNum)
+		else if (GenWindow.runtime != null)
 		{
 			lastLoadLevel = GenWindow.levelNum;
 			//Открыть окно перед миссией

@@ -341,6 +341,8 @@ public class EditorTests
 		Player.Tap("btnCreate");
 		Assert.True(Shown("CreateGroupWin"));
 		Assert.False(Shown("chip_1w") || Shown("chip_cannon_Gem"));
+		Player.Tap("btnGenerate");
+		Assert.Empty(Engine.Errors);
 		Player.Tap("chip_1_1");
 		Player.Type("count_1_1", "4");
 		Player.Tap("chip_1");
@@ -457,6 +459,7 @@ public class EditorTests
 		Player.Wait(0.5f);
 		Assert.True(GenWindow.isPlayMode && GameController.runtime.enabled);
 		Assert.Equal(balls, Text("BulletCount"));
+		Assert.Equal(star1, Text("Score").Split(' ')[1].Replace(",", ""));
 		Player.Tap("btnOk");
 		for (int i = 0; i < int.Parse(balls); i++)
 		{

@@ -182,11 +182,13 @@ public class GameplayTests
 		Assert.Equal(new[] { "LooseWindow" }, Windows());
 		Assert.Equal("20", Label("Price"));
 		Assert.Equal("no", UI.Find("LooseWindow").transform.Find("Goals/Grid/Score/Ok").GetComponent<UISprite>().spriteName);
+		Assert.NotNull(UI.Find("LastBall"));
 		Player.Tap("btnMore");
 		Player.Wait(0.5f);
 		Assert.Empty(Windows());
 		Assert.Equal(10, GlobalDataKeeper.goldCount);
 		Assert.Equal("5", Label("BulletCount"));
+		Assert.Null(UI.Find("LastBall"));
 		for (int i = 0; i < 5; i++) Shoot(2.5f);
 		Player.Wait(1);
 		Player.Tap("btnMore");

@@ -9,13 +9,29 @@ public class SpecialsTests
 {
 	static int Stock(GlobalDataKeeper.BoostType type) { return GlobalDataKeeper.runtime.countBosts[(int)type]; }
 
+	/// <summary>Whether an analytics request holding all these parts came, waited for (they are sent on threads of their own).</summary>
+	static bool Logged(GameServer server, params string[] parts)
+	{
+		for (int i = 0; i < 100; i++, System.Threading.Thread.Sleep(50))
+			if (server.Records.Any(r => parts.All(r.Contains))) return true;
+		return false;
+	}
+
 	[Fact]
 	public void HudBoostsAimFireTheShotPlaceTheIceBombAndOpenTheShopWhenOutOfStock()
+	{
+		var server = new GameServer(null, TestEnv.ProxyPort);
+		try { HudBoosts(server); }
+		finally { server.Stop(); }
+	}
+
+	static void HudBoosts(GameServer server)
 	{
 		TestEnv.Boot();
 		GlobalDataKeeper.openedLevel = 60;
 		GlobalDataKeeper.runtime.levelToOpenBoost[(int)GlobalDataKeeper.BoostType.Ice_bomb_bost] = 1;
 		GlobalDataKeeper.runtime.countBosts[(int)GlobalDataKeeper.BoostType.Aim_bost] = 0;
+		GlobalDataKeeper.runtime.countBosts[(int)GlobalDataKeeper.BoostType.Anti_boost_bost] = 0;
 		Enter(25);
 		Ok();
 		Assert.Equal("+", UI.Find("BoostAim").transform.Find("Circle/Count").GetComponent<UILabel>().text);
@@ -27,10 +43,12 @@ public class SpecialsTests
 		Assert.Empty(Windows());
 		Assert.Equal(0, GlobalDataKeeper.goldCount);
 		Assert.True(Launcher.runtime.canShot);
+		Assert.True(Logged(server, "&n=buy_aim_boost&", "st1=items&st2=item_added&st3=buy"));
 
 		Player.Tap("BoostAim");
 		Assert.True(Launcher.runtime.aimUsed);
 		Assert.Equal(2, Stock(GlobalDataKeeper.BoostType.Aim_bost));
+		Assert.True(Logged(server, "&n=aim_boost_used&", "st1=items&st2=item_removed&st3=used"));
 		Player.Touch(500, 300, 1, -70, 0);
 		Assert.True(Live<AimPoint>().Count(p => p.sprite.enabled) > 30);
 		for (int i = 0; i < 3; i++) Shoot(1);
@@ -51,6 +69,11 @@ public class SpecialsTests
 		Assert.Equal(new[] { -0.6f }, Live<GreenGem>().Select(g => g.transform.position.y));
 		Assert.True(Launcher.runtime.canShot);
 		Assert.Equal(3, Stock(GlobalDataKeeper.BoostType.Ice_bomb_bost));
+
+		GlobalDataKeeper.goldCount = 40;
+		Player.Tap("BoostAntiBoost");
+		Player.Tap("btnBuy");
+		Assert.True(Logged(server, "&n=buy_deactivation_boost&", "st1=items&st2=item_added&st3=buy"));
 	}
 
 	[Fact]
