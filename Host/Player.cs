@@ -72,12 +72,14 @@ public static class Player
 
 	public static void Pause(bool paused) { Engine.SendPause(paused); }
 
-	/// <summary>The screen as text: the scene, the open windows (the level editor's too), the chips on the field, the visible
-	/// labels, the controls to tap or type into, the sounds playing and IMGUI.</summary>
+	/// <summary>The screen as text: the scene with the screen's size and mode, the open windows (the level editor's too), the
+	/// chips on the field, the visible labels, the controls to tap or type into with their values, the pictures shown, the
+	/// cannon's turn and aim dots, the sounds playing with their volumes and IMGUI.</summary>
 	public static string Show()
 	{
 		var lines = new List<string>();
-		lines.Add(string.Format(CultureInfo.InvariantCulture, "== {0}  (time {1:F1} s, timeScale {2})", Application.loadedLevelName, Time.time, Time.timeScale));
+		lines.Add(string.Format(CultureInfo.InvariantCulture, "== {0}  (time {1:F1} s, timeScale {2}, screen {3}x{4} {5})",
+			Application.loadedLevelName, Time.time, Time.timeScale, Screen.width, Screen.height, Screen.fullScreen ? "full" : "window"));
 		if (MenuController.runtime != null)
 		{
 			var windows = new List<string>();
@@ -95,12 +97,42 @@ public static class Player
 			if (go.transform.parent == null && go.activeInHierarchy)
 				foreach (var label in UI.Labels(go)) lines.Add("  " + go.name + "/" + label);
 		var controls = Engine.Objects.Where(o => o.activeInHierarchy && (o.GetComponent<UIButton>() != null || o.GetComponent<UIToggle>() != null
-			|| o.GetComponent<UIInput>() != null || o.GetComponent<UIProgressBar>() != null || o.GetComponent<UIPopupList>() != null)).Select(o => o.name).Distinct();
+			|| o.GetComponent<UIInput>() != null || o.GetComponent<UIProgressBar>() != null || o.GetComponent<UIPopupList>() != null)).Select(Control).Distinct();
 		lines.Add("controls: " + string.Join(", ", controls));
-		var sounds = Engine.Objects.Select(o => o.GetComponent<AudioSource>()).Where(a => a != null && a.isPlaying).Select(a => a.clip.name).Distinct();
+		var pictures = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => Picture(o.GetComponent<UIWidget>())).Where(p => p != null);
+		if (pictures.Any()) lines.Add("pictures: " + string.Join(", ", pictures));
+		if (Launcher.runtime != null)
+		{
+			float angle = Launcher.runtime.transform.rotation.eulerAngles.z;
+			int dots = Engine.Objects.Select(o => o.GetComponent<AimPoint>()).Count(a => a != null && a.gameObject.activeInHierarchy && a.sprite.enabled);
+			lines.Add(string.Format(CultureInfo.InvariantCulture, "cannon: {0:F0}°, {1} dots", angle > 180 ? angle - 360 : angle, dots));
+		}
+		var sounds = Engine.Objects.Select(o => o.GetComponent<AudioSource>()).Where(a => a != null && a.isPlaying)
+			.Select(a => string.Format(CultureInfo.InvariantCulture, "{0} {1:F2}", a.clip.name, a.volume)).Distinct();
 		lines.Add("playing: " + string.Join(", ", sounds));
 		if (StandIn.Gui.Screen.Count > 0) lines.Add("gui: " + string.Join(" | ", StandIn.Gui.Screen));
 		return string.Join(Environment.NewLine, lines);
+	}
+
+	/// <summary>A control's name, with a slider's or progress bar's value, a toggle's state or an input's text.</summary>
+	static string Control(GameObject go)
+	{
+		var toggle = go.GetComponent<UIToggle>();
+		if (toggle != null) return go.name + "=" + (toggle.value ? "on" : "off");
+		var bar = go.GetComponent<UIProgressBar>();
+		if (bar != null) return string.Format(CultureInfo.InvariantCulture, "{0}={1:F2}", go.name, bar.value);
+		var input = go.GetComponent<UIInput>();
+		if (input != null) return go.name + "=\"" + input.value + "\"";
+		return go.name;
+	}
+
+	/// <summary>A shown texture's or 2D sprite's object and picture name; null for other widgets and empty ones.</summary>
+	static string Picture(UIWidget w)
+	{
+		var texture = w is UITexture ? ((UITexture)w).mainTexture : null;
+		var sprite = w is UI2DSprite ? ((UI2DSprite)w).sprite2D : null;
+		var picture = texture != null ? (UnityEngine.Object)texture : sprite;
+		return picture != null && w.enabled && w.alpha > 0 ? w.name + "=" + picture.name : null;
 	}
 
 	/// <summary>A chip on the field: its group (if any), name, position and turn.</summary>

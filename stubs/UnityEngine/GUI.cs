@@ -1,8 +1,8 @@
 // Stand-in for Unity's IMGUI (GUI, GUILayout, GUIContent, GUIStyle). Nothing is drawn: each OnGUI pass records the
 // labels, buttons, toggles and fields the scripts make (StandIn.Gui.Screen keeps the last pass's list), a button or
 // toggle returns true when the player has clicked that text (StandIn.Gui.Click; a text that changes, such as
-// "FPS:59.87", is named by what comes before its colon), and a field returns the text the
-// player typed into it (a field is named by the text it showed). A click or typing lasts one OnGUI pass.
+// "FPS:59.87", is named by what comes before its colon; a missing text is clicked as ""), and a field returns the text
+// the player typed into it (a field is named by the text it showed). A click or typing lasts one OnGUI pass.
 using System.Collections.Generic;
 using StandIn;
 
@@ -43,9 +43,9 @@ namespace UnityEngine
 
 		internal static bool Clicked(string kind, string text)
 		{
+			text = text ?? "";
 			drawn.Add(kind + " " + text);
-			if (click != null && text != null && (click == text || text.StartsWith(click + ":"))) return true;
-			return false;
+			return click != null && (click == text || text.StartsWith(click + ":"));
 		}
 		internal static string Field(string text)
 		{
