@@ -56,11 +56,13 @@ namespace UnityEngine
 			Engine.pendingAsync = op;
 			return op;
 		}
-		/// <summary>The player pauses the app (which the scripts save on) and then ends.</summary>
+		/// <summary>The player pauses the app (which the scripts save on), destroys the scene's objects (their OnDestroy
+		/// runs), writes the prefs and ends.</summary>
 		public static void Quit()
 		{
 			if (Engine.QuitRequested) return;
 			Engine.SendPause(true);
+			Engine.DestroyAll();
 			PlayerPrefs.Flush();
 			Engine.QuitRequested = true;
 		}

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player's runtime: the scene, the object lifecycle (Awake, OnEnable/OnDisable, Start, Update,
 // FixedUpdate, LateUpdate, OnGUI, OnDestroy, OnApplicationPause), the mouse message OnMouseUp, coroutines, Destroy at
-// the end of the frame and scene loading. The host (Host/, tests) registers the scene builders and runs frames through
-// this class.
+// the end of the frame, scene loading and quitting. The host (Host/, tests) registers the scene builders and runs
+// frames through this class.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +42,7 @@ namespace StandIn
 		/// <summary>Clears the scene and the clock, and points dataPath and persistentDataPath at the given folders.</summary>
 		public static void Reset(string dataPath = null, string persistentDataPath = null)
 		{
-			foreach (var go in sceneObjects.ToArray()) if (go.tr.parent_ == null) DestroyNow(go);
+			DestroyAll();
 			sceneObjects.Clear(); live.Clear(); coroutines.Clear(); destroyQueue.Clear(); building.Clear(); Errors.Clear();
 			pendingScene = null; pendingAsync = null; QuitRequested = false; FrameCount = 0; fixedAccumulator = 0;
 			timers.Clear(); realTime = 0;
@@ -192,6 +192,12 @@ namespace StandIn
 				return;
 			}
 			obj.destroyed = true;
+		}
+
+		/// <summary>Destroys every object of the scene, those kept on load too.</summary>
+		internal static void DestroyAll()
+		{
+			foreach (var go in sceneObjects.ToArray()) if (go.tr.parent_ == null) DestroyNow(go);
 		}
 
 		static void Subtree(GameObject go, List<GameObject> into)
