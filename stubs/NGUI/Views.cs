@@ -37,6 +37,14 @@ namespace StandIn
 			b.onClick.Add(new EventDelegate(target, method) { mParameter = argument });
 		}
 
+		/// <summary>Adds to an object a UIEventTrigger's hover delegates that hand the methods an object, as OnClick does.</summary>
+		public static void OnHover(GameObject go, MonoBehaviour target, string over, string leave, Object argument)
+		{
+			var t = go.GetComponent<UIEventTrigger>() ?? go.AddComponent<UIEventTrigger>();
+			t.onHoverOver.Add(new EventDelegate(target, over) { mParameter = argument });
+			t.onHoverOut.Add(new EventDelegate(target, leave) { mParameter = argument });
+		}
+
 		public static UIToggle Toggle(Transform parent, string name, bool value = false, MonoBehaviour target = null, string method = null)
 		{
 			var t = Sprite(parent, name, name).gameObject.AddComponent<UIToggle>();

@@ -1,9 +1,10 @@
 // Stand-in for NGUI's widgets and controls (global namespace, as NGUI has them): UILabel, UISprite, UI2DSprite,
 // UITexture, UIAtlas, UIButton, UIToggle, UIInput, UIPopupList, UIProgressBar/UISlider, UIGrid, UIScrollView,
-// UICenterOnChild, UISpriteAnimation, UIForwardEvents. Nothing is drawn; each keeps its state. A tap (StandIn.UI.Tap)
-// sends OnPress and OnClick to the object, which fires a UIButton's or UIToggle's delegates; a change of value fires
-// onChange with `current` set, and typing into an input (StandIn.UI.Type) then submits it (onSubmit). The click and
-// submit delegates a prefab or scene wires are the private `onClick` and `onSubmit` lists.
+// UICenterOnChild, UISpriteAnimation, UIForwardEvents, UIEventTrigger. Nothing is drawn; each keeps its state. A tap
+// (StandIn.UI.Tap) sends OnHover, OnPress and OnClick to the object, which fire a UIEventTrigger's, UIButton's or
+// UIToggle's delegates; a change of value fires onChange with `current` set, and typing into an input (StandIn.UI.Type)
+// then submits it (onSubmit). The click and submit delegates a prefab or scene wires are the private `onClick` and
+// `onSubmit` lists.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -227,6 +228,15 @@ public class UIForwardEvents : MonoBehaviour
 	public GameObject target;
 	public bool onPress;
 	void OnPress(bool pressed) { if (onPress && target != null) target.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver); }
+}
+
+/// <summary>Runs its delegates when the pointer comes over the object (OnHover true) and when it leaves.</summary>
+public class UIEventTrigger : MonoBehaviour
+{
+	public static UIEventTrigger current;
+	public List<EventDelegate> onHoverOver = new List<EventDelegate>();
+	public List<EventDelegate> onHoverOut = new List<EventDelegate>();
+	void OnHover(bool isOver) { EventDelegate.Execute(isOver ? onHoverOver : onHoverOut, ref current, this); }
 }
 
 namespace StandIn

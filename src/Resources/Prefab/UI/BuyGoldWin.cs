@@ -2,8 +2,8 @@ using StandIn;
 using UnityEngine;
 
 /// <summary>
-/// Prefab view: the gold packs, six slots (named 0 to 5 by their index) with price, amount and bonus, the "sorry"
-/// label, the panel that blocks input during a purchase, and close.
+/// Prefab view: the gold packs, six slots (named 0 to 5 by their index; a click buys, a hover lights the pack) with
+/// price, amount and bonus, the "sorry" label, the panel that blocks input during a purchase, and close.
 /// </summary>
 static class BuyGoldWinPrefab
 {
@@ -22,6 +22,7 @@ static class BuyGoldWinPrefab
 		{
 			var slot = View.Sprite(grid.transform, i.ToString(), "gold_pack");
 			View.OnClick(slot.gameObject, win, "BuyBtnClick", slot.gameObject);
+			View.OnHover(slot.gameObject, win, "OnHoverIn", "OnHoverOut", slot.gameObject);
 			count[i] = View.Label(slot.transform, "Count", "", -100, 0);
 			bonus[i] = View.Label(slot.transform, "Bonus", "", 0, 0);
 			price[i] = View.Label(slot.transform, "Price", "", 100, 0);
