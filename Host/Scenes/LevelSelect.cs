@@ -4,8 +4,9 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// The level map: a button per shipped level (1 to 15 in chapter 1, the bonus level 10001 beside level 5, level 16
-	/// behind the chapter 2 gate), the avatar with its map task checker, the header (lives, life timer, gold, stars
+	/// The level map: a button per level from 1 to 121 in chapters of 15 (the bonus level 10001 beside level 5), a star
+	/// gate before the first level of each chapter from 2 to 8, the map's ambience (dunes, trees and cargo that
+	/// EffectMapController plays), the avatar with its map task checker, the header (lives, life timer, gold, stars
 	/// toward the next gate, and its buttons), the stars that fly to the key, the no-click panel and the dialog.
 	/// </summary>
 	static void LevelSelect()
@@ -18,40 +19,56 @@ public static partial class Scenes
 		var header = Inspector.Node("Header", select.transform, 0, 340);
 		var key = View.Sprite(header.transform, "Key", "key", 300, 0);
 		var addLife = View.Button(header.transform, "btnAddLife", select, "AddLifeClick");
-		View.Button(header.transform, "btnAddGold", select, "AddGoldClick");
+		var addGold = View.Button(header.transform, "btnAddGold", select, "AddGoldClick");
+		// The two buy buttons pulse, each starting at its own moment.
+		foreach (var pulsing in new[] { addLife, addGold })
+		{
+			pulsing.AddComponent<Animator>();
+			pulsing.AddComponent<BtnEffect>();
+		}
 		View.Button(header.transform, "btnOptions", select, "btnOptionsClick");
 		View.Button(header.transform, "btnMainMenu", select, "BtnMainMenuClick");
 		View.Button(header.transform, "btnExit", select, "btnExitClick");
 
 		var map = Inspector.Node("Map", select.transform);
-		map.AddComponent<MapScale>().Set("mapBottom", 0f).Set("mapTop", 3000f);
+		map.AddComponent<MapScale>().Set("mapBottom", 0f).Set("mapTop", MapTop);
 		var center = Inspector.Node("MapCenter", map.transform).AddComponent<UICenterOnChild>();
-		var levels = new Levelbtn[16];
+		var levels = new Levelbtn[121];
 		for (int n = 1; n <= levels.Length; n++)
 		{
-			levels[n - 1] = LevelButton(map.transform, n, n % 2 == 1 ? -150 : 150, n < 16 ? 150 * n : 2550);
+			levels[n - 1] = LevelButton(map.transform, n, n % 2 == 1 ? -150 : 150, LevelY(n));
 			if (n > 1) levels[n - 1].Set("road", View.Sprite(levels[n - 1].transform, "Road", "road").gameObject);
 		}
 		var bonus = LevelButton(map.transform, 10001, -350, 750);
 		bonus.Set("road", View.Sprite(bonus.transform, "Road", "road").gameObject);
 		levels[4].Set("bonusLevel", bonus);
 
-		// The gate's name begins with the chapter it opens. Its arrows are its own children: a locked gate hides itself
-		// with them (InitWall hides the arrows' parent) and shows itself again when it becomes reachable.
-		var gate = Inspector.Node("2_Gate", map.transform, 0, 2400);
-		var wall = gate.AddComponent<Wallbtn>();
-		var door = View.Sprite(gate.transform, "Door", "open_gate_1");
-		var doorAnimation = door.gameObject.AddComponent<UISpriteAnimation>();
-		doorAnimation.enabled = false;
-		var fireworks = Inspector.Node("Fireworks", gate.transform);
-		fireworks.SetActive(false);
-		wall.starsNeedToOpen = 30;
-		wall.Set("levelselect", select).Set("levelToOpenNext", levels[15]).Set("hero", Inspector.Node("Hero", gate.transform, 0, -60).transform)
-			.Set("bg", View.Button(gate.transform, "btnGate", wall, "WallClick").GetComponent<UISprite>())
-			.Set("point", new[] { View.Sprite(gate.transform, "Arrow1", "arrow", -60, -40), View.Sprite(gate.transform, "Arrow2", "arrow", 0, -40), View.Sprite(gate.transform, "Arrow3", "arrow", 60, -40) })
-			.Set("starslable", View.Label(gate.transform, "StarsToOpen")).Set("gateSprite", door).Set("gateAnimation", doorAnimation)
-			.Set("gateFireworks", fireworks);
-		levels[14].Set("wall", wall);
+		// Chapter k's gate stands on the last level of chapter k - 1 and opens the first level of chapter k; each asks
+		// for 30 stars more than the one before (of the 45 that each chapter can give).
+		var walls = new Wallbtn[7];
+		for (int k = 2; k <= 8; k++)
+		{
+			walls[k - 2] = Gate(map.transform, select, k, levels[15 * (k - 1)], 30 * (k - 1));
+			levels[15 * (k - 1) - 1].Set("wall", walls[k - 2]);
+		}
+
+		// The map's ambience: in each chapter a dune that the wind blows over, a swaying tree (still until
+		// EffectMapController starts it), a tree that sheds its foliage and a cargo.
+		var dunes = new Animation[8];
+		var trees = new Animation[8];
+		var foliage = new Animation[8];
+		var cargo = new Animation[8];
+		for (int c = 0; c < 8; c++)
+		{
+			float y = LevelY(15 * c + 8);
+			dunes[c] = Ambience(map.transform, "Dune", "wind_sand", 350, y);
+			trees[c] = Ambience(map.transform, "Tree", "tree", -350, y - 300);
+			trees[c].enabled = false;
+			foliage[c] = Ambience(map.transform, "FoliageTree", "tree_foliage", -350, y + 300);
+			cargo[c] = Ambience(map.transform, "Cargo", "cargo", 350, y + 450);
+		}
+		Inspector.Node("Effects", map.transform).AddComponent<EffectMapController>().Set("windSandAnimation", dunes)
+			.Set("treeAnimation", trees).Set("treeWithFoliageAnimation", foliage).Set("cargoAnimation", cargo);
 
 		// Where level 1's avatar stands, until a position is saved.
 		var avatar = View.Sprite(map.transform, "Avatar", "avatar", -150, 190).gameObject.AddComponent<Avatar>();
@@ -73,13 +90,52 @@ public static partial class Scenes
 
 		// The buy button that LevelSelect disables at five lives is the one that buys lives.
 		select.avatar = avatar;
-		select.allwall = new[] { wall };
+		select.allwall = walls;
 		select.Set("lifeLable", View.Label(header.transform, "Lives", "", -300, 0)).Set("lifeTimer", View.Label(header.transform, "LifeTimer", "", -250, 0))
 			.Set("goldLable", View.Label(header.transform, "Gold", "", -100, 0)).Set("keyLable", View.Label(header.transform, "Stars", "", 250, 0))
 			.Set("starProgress", View.Slider<UIProgressBar>(header.transform, "StarProgress", 0)).Set("keySprite", key.gameObject)
 			.Set("btnBuyGold", addLife.GetComponent<UIButton>()).Set("centerChild", center).Set("noClickPanel", noClick)
 			.Set("starTween", flying).Set("dialogController", Dialog(select.transform));
 		Inspector.Node("HUDFPS").AddComponent<HUDFPS>();
+	}
+
+	/// <summary>How high level n stands: 150 a level, and 150 more past each gate below it.</summary>
+	static float LevelY(int n)
+	{
+		return 150 * (n + Mathf.Min((n - 1) / 15, 7));
+	}
+
+	/// <summary>The top of the map (the main menu's map too), 450 above level 121.</summary>
+	static readonly float MapTop = LevelY(121) + 450;
+
+	/// <summary>
+	/// The star gate of chapter k, named "k_Gate" (the name begins with the chapter it opens), before the level it
+	/// opens. Its arrows are its own children: a locked gate hides itself with them (InitWall hides the arrows' parent)
+	/// and shows itself again when it becomes reachable.
+	/// </summary>
+	static Wallbtn Gate(Transform map, LevelSelect select, int k, Levelbtn next, int stars)
+	{
+		var gate = Inspector.Node(k + "_Gate", map, 0, next.transform.localPosition.y - 150);
+		var wall = gate.AddComponent<Wallbtn>();
+		var door = View.Sprite(gate.transform, "Door", "open_gate_1");
+		var doorAnimation = door.gameObject.AddComponent<UISpriteAnimation>();
+		doorAnimation.enabled = false;
+		var fireworks = Inspector.Node("Fireworks", gate.transform);
+		fireworks.SetActive(false);
+		wall.starsNeedToOpen = stars;
+		return wall.Set("levelselect", select).Set("levelToOpenNext", next).Set("hero", Inspector.Node("Hero", gate.transform, 0, -60).transform)
+			.Set("bg", View.Button(gate.transform, "btnGate", wall, "WallClick").GetComponent<UISprite>())
+			.Set("point", new[] { View.Sprite(gate.transform, "Arrow1", "arrow", -60, -40), View.Sprite(gate.transform, "Arrow2", "arrow", 0, -40), View.Sprite(gate.transform, "Arrow3", "arrow", 60, -40) })
+			.Set("starslable", View.Label(gate.transform, "StarsToOpen")).Set("gateSprite", door).Set("gateAnimation", doorAnimation)
+			.Set("gateFireworks", fireworks);
+	}
+
+	/// <summary>A piece of the map's ambience with the clip that EffectMapController plays on it.</summary>
+	static Animation Ambience(Transform map, string name, string clip, float x, float y)
+	{
+		var anim = View.Sprite(map, name, name.ToLowerInvariant(), x, y).gameObject.AddComponent<Animation>();
+		anim.clip = Inspector.Asset<AnimationClip>(clip);
+		return anim.Set("playAutomatically", false);
 	}
 
 	/// <summary>

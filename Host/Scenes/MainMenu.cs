@@ -13,7 +13,7 @@ public static partial class Scenes
 		Transform root;
 		UIRoot(out root);
 		var map = Inspector.Node("Map", root);
-		map.AddComponent<MapScale>().Set("mapBottom", 0f).Set("mapTop", 3000f);
+		map.AddComponent<MapScale>().Set("mapBottom", 0f).Set("mapTop", MapTop);
 		var center = Inspector.Node("MapCenter", map.transform).AddComponent<UICenterOnChild>();
 		var menu = Inspector.Node("MainMenu", root).AddComponent<MainMenu>();
 		menu.Set("centerChild", center);
