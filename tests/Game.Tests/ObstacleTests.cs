@@ -86,8 +86,12 @@ public class ObstacleTests
 	{
 		Play(19);
 		Func<CoreGem[]> thrown = () => Live<CoreGem>().Where(c => c.transform.parent.name == "Field").ToArray();
-		// The tap drops the ball through the fire-ball boost onto the cannon under it.
-		GameplayTests.Shoot(8);
+		// The tap drops the ball through the fire-ball boost onto the cannon under it; tutorial 19 hides until the boost
+		// is hit, then closes with its last page.
+		Player.Tap("btnNext");
+		GameplayTests.Shoot(2);
+		Player.Tap("btnNext");
+		Player.Wait(6);
 		Assert.Empty(thrown());
 		var cannon = Live<CanonGem>().Single(c => c.transform.position.x > 1);
 		var loaded = cannon.GetComponentsInChildren<CoreGem>();

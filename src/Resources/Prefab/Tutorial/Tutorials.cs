@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Prefab views of the level tutorials that open after the TaskWindow: the TutorialGame with its pages (each an animator
 /// whose hand the page's MiniTutorial plays once it shows), the text label that the page's Localization key fills, and
-/// Next. Tutorials 2, 7, 9 and 14 hide after their first page until a ball hits the boost they teach (the one whose
-/// unlock level comes next); 5 hands over the aim when it ends; 13 keeps the enemy away while it shows.
+/// Next. Tutorials 2, 7, 9, 14, 19 and 61 hide after their first page until a ball hits the boost they teach (up to 19
+/// the one whose unlock level comes next; 61 the small ball, which no level unlocks); 5 hands over the aim when it
+/// ends; 13 keeps the enemy away while it shows.
 /// </summary>
 static class TutorialsPrefab
 {
@@ -26,6 +27,12 @@ static class TutorialsPrefab
 
 	[Prefab("Prefab/Tutorial/tutorial_14")]
 	static GameObject Tutorial14() { return Tutorial(14, GlobalDataKeeper.BoostType.Open_urn_bost, 3); }
+
+	[Prefab("Prefab/Tutorial/tutorial_19")]
+	static GameObject Tutorial19() { return Tutorial(19, GlobalDataKeeper.BoostType.Fire_ball_bost, 2); }
+
+	[Prefab("Prefab/Tutorial/tutorial_61")]
+	static GameObject Tutorial61() { return Tutorial(61, GlobalDataKeeper.BoostType.Decrese_ball_bost, 2); }
 
 	static GameObject Tutorial(int number, GlobalDataKeeper.BoostType type, int pages)
 	{
