@@ -318,6 +318,22 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheLevelAfterTheLastChapterIsComingSoon()
+	{
+		Progress(Enumerable.Repeat(3, 120).Append(0).ToArray());
+		for (int k = 2; k <= 8; k++) PlayerPrefsX.SetInt(k + "_Gate", 1);
+		PlayerPrefsX.SetInt("prewStarsCount", 360);
+		Start();
+		ToMap();
+		Assert.Equal("360/523", Text("Stars"));
+		Player.Tap("Level121");
+		Player.Wait(0.5f);
+		Assert.Equal(new[] { "ComingSoon" }, Windows());
+		Assert.Equal(121, GlobalDataKeeper.curLevel);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void HeaderButtonsOpenTheLifeGoldOptionsAndQuitWindowsAndTheMainMenu()
 	{
 		Progress(3, 0);

@@ -56,9 +56,9 @@ public class SpecialsTests
 	[Fact]
 	public void AntiBoostsComeWithTheEvilManPastTheirScoreAndCatchBallsUntilTheEnergyWave()
 	{
+		// Level 55 brings the anti-boosts in; playing it unlocks the HUD button that clears them.
 		TestEnv.Boot();
-		GlobalDataKeeper.openedLevel = 60;
-		Enter(25);
+		Enter(55);
 		Ok();
 		Assert.Null(UI.Find("EvilMan"));
 		// A direct hit on the middle urn: 1200 points cross every threshold.
