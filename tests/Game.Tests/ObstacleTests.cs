@@ -105,9 +105,15 @@ public class ObstacleTests
 		Player.Wait(3);
 		Assert.All(loaded, c => Assert.True(c.GetComponent<SpriteRenderer>().enabled));
 		Assert.Equal("0/1", Goal("cannon_Gem"));
-		AimAt(cores.OrderBy(c => c.transform.position.y).Last().transform.position);
-		GameplayTests.Shoot();
-		Assert.True(thrown().Length < 2);
+		// The cores land at random, so the cannon or another core may stand in the way: each shot aims at the highest
+		// core out, until one of those aimed at is hit.
+		for (int shot = 0; shot < 4 && cores.All(c => c != null); shot++)
+		{
+			cores = thrown();
+			AimAt(cores.OrderBy(c => c.transform.position.y).Last().transform.position);
+			GameplayTests.Shoot();
+		}
+		Assert.Contains(cores, c => c == null);
 		Assert.Equal("1/1", Goal("cannon_Gem"));
 	}
 
