@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -273,10 +272,7 @@ public class ObstacleTests
 			Assert.True(GameUI.runtime.Score > 6 * 1000);
 			Assert.Empty(Live<Bosts>());
 			foreach (var e in new[] { "score_boost_collect", "bigball_boost_collect", "busket_boost_collect", "fire_boost_collect", "freeball_boost_collect" })
-			{
-				for (int i = 0; i < 100 && !server.Records.Any(r => r.Contains("&n=" + e + "&")); i++) Thread.Sleep(50);
-				Assert.Contains(server.Records, r => r.Contains("&n=" + e + "&"));
-			}
+				Assert.True(Logged(server, "&n=" + e + "&"), e);
 		}
 		finally { server.Stop(); }
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -45,8 +44,7 @@ public class ShopTests
 			Assert.Equal(gold + 100, GlobalDataKeeper.goldCount);
 			Assert.Null(UI.Find("NoClickPanel"));
 			string[] expected = { "/mtu/?s=" + Client.UID + "&v=99", "n=tier_1&", "st3=store", "st3=currency" };
-			for (int i = 0; i < 100 && !expected.All(e => server.Records.Any(r => r.Contains(e))); i++) Thread.Sleep(50);
-			Assert.All(expected, e => Assert.Contains(server.Records, r => r.Contains(e)));
+			Assert.All(expected, e => Assert.True(TestEnv.Logged(server, e), e));
 		}
 		finally { server.Stop(); }
 	}

@@ -9,14 +9,6 @@ public class SpecialsTests
 {
 	static int Stock(GlobalDataKeeper.BoostType type) { return GlobalDataKeeper.runtime.countBosts[(int)type]; }
 
-	/// <summary>Whether an analytics request holding all these parts came, waited for (they are sent on threads of their own).</summary>
-	static bool Logged(GameServer server, params string[] parts)
-	{
-		for (int i = 0; i < 100; i++, System.Threading.Thread.Sleep(50))
-			if (server.Records.Any(r => parts.All(r.Contains))) return true;
-		return false;
-	}
-
 	[Fact]
 	public void HudBoostsAimFireTheShotPlaceTheIceBombAndOpenTheShopWhenOutOfStock()
 	{

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -51,6 +52,14 @@ static class TestEnv
 	{
 		var parent = MenuController.runtime.parent.transform;
 		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, parent.childCount), i => parent.GetChild(i).name));
+	}
+
+	/// <summary>Whether an analytics request holding all these parts came, waited for (they are sent on threads of their own).</summary>
+	public static bool Logged(StandIn.GameServer server, params string[] parts)
+	{
+		for (int i = 0; i < 100; i++, System.Threading.Thread.Sleep(50))
+			if (server.Records.Any(r => parts.All(r.Contains))) return true;
+		return false;
 	}
 
 	/// <summary>A fresh start of the game, run until the main menu is up.</summary>
