@@ -24,9 +24,9 @@ public class BuyableItemBase : MonoBehaviour
 	/// These three arrays are indexed by BuyableItem.Type and must keep the same length and order
 	/// as that enum.
 	/// </summary>
-	protected string[] nameItem = new string[]{"Ice bomb", "Aim", "ScoreBoost", "FireBallBoost", "DeactivBoost", "ExtraBoost", "BasketBoost", "BigBallBoost", "FireShotBoost", "BonusBalls", "Lives", "StartGold", "Gold", "Gold"};
-	protected string[] descriptionText = new string[]{"Ice bomb freezes everything around when it explodes", "AimDesc", "ScoreBoostDesc", "FireBallBoostDesc", "DeactivBoostDesc", "ExtraBallBoostDesc", "BasketBoostDesc", "BigBallBoostDesc", "FireShotBoostDesc", "BonusBallsDesc", "LivesDesc", "StartGoldDesc", "GoldDesc", "GoldDesc"};
-	protected string[] spritename = new string[]{"bost_ice_bomb_2", "bost_aim_preview", "bost_score_preview", "bost_fireball_preview", "bost_button_preview", "bost_double_preview", "bost_open_preview", "bost_increase_preview", "bost_fireball_preview", "bost_increase_preview", "heart_2", "bost_increase_preview", "gold_preview_1", "gold_preview_1"};
+	protected string[] nameItem = new string[]{"Ice bomb", "Aim", "ScoreBoost", "FireBallBoost", "DeactivBoost", "ExtraBoost", "BasketBoost", "BigBallBoost", "FireShotBoost", "BonusBalls", "Lives", "UnlockDoor", "StartGold", "Gold"};
+	protected string[] descriptionText = new string[]{"Ice bomb freezes everything around when it explodes", "AimDesc", "ScoreBoostDesc", "FireBallBoostDesc", "DeactivBoostDesc", "ExtraBallBoostDesc", "BasketBoostDesc", "BigBallBoostDesc", "FireShotBoostDesc", "BonusBallsDesc", "LivesDesc", "UnlockDoorDesc", "StartGoldDesc", "GoldDesc"};
+	protected string[] spritename = new string[]{"bost_ice_bomb_2", "bost_aim_preview", "bost_score_preview", "bost_fireball_preview", "bost_button_preview", "bost_double_preview", "bost_open_preview", "bost_increase_preview", "bost_fireball_preview", "bost_increase_preview", "heart_2", "key", "bost_increase_preview", "gold_preview_1"};
 
 	/// <summary>
 	/// Raises the close event before clearing runtime, so handlers can still reach the window.

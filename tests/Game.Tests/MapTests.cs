@@ -383,5 +383,14 @@ public class MapTests
 			Player.Wait(0.1f);
 			Assert.Equal(5, GlobalDataKeeper.runtime.countBosts[i]);
 		}
+		// The gate, start-gold and gold items each show their own picture.
+		var pictures = new[] { "UnlockDoor", "StartGold", "Gold" }.Select(item =>
+		{
+			RewardWindow.reward = item;
+			MenuController.runtime.OpenWindow(MenuController.Window.RewardWindow);
+			Player.Wait(0.1f);
+			return UI.Find("Picture").GetComponent<UISprite>().spriteName;
+		});
+		Assert.Equal(new[] { "key", "bost_increase_preview", "gold_preview_1" }, pictures);
 	}
 }
