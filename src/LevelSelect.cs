@@ -139,7 +139,8 @@ public class LevelSelect : MonoBehaviour {
 			GlobalDataKeeper.levelToPlayStarAnim = -1;
 		} else {
 			IncreaswStarsCount ();
-			// While popups are queued, clicks stay blocked until the queue empties.
+			// While popups are queued, clicks stay blocked until the queue empties, and a
+			// post-comic road animation waits for it.
 			if (CheckPopUpWindow ()) {
 				cannotClick = true;
 				MenuController.runtime.queue_isEmpty = KeyWindowEnd;
@@ -154,6 +155,8 @@ public class LevelSelect : MonoBehaviour {
 
 	void KeyWindowEnd () {
 		cannotClick = false;
+		if (levelToContinueAnim > 0)
+			ContinueRoadAnimAfterComics ();
 	}
 
 	/// <summary>

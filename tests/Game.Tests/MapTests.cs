@@ -393,4 +393,23 @@ public class MapTests
 		});
 		Assert.Equal(new[] { "key", "bost_increase_preview", "gold_preview_1" }, pictures);
 	}
+
+	[Fact]
+	public void TheRoadLeftToPlayAfterAComicGoesOnOnceThePopupsAreClosed()
+	{
+		Progress(3, 0);
+		Start();
+		Win(2, 3);
+		LevelSelect.levelToContinueAnim = 3;
+		ToMap();
+		Player.Wait(0.5f);
+		Assert.Equal(new[] { "NewBostWin" }, Windows());
+		Player.Tap("btnClose");
+		Player.Wait(0.5f);
+		Player.Tap("btnClose");
+		Player.Wait(3);
+		Assert.Equal("Level 3", Text("LevelNumber"));
+		Assert.Equal(-1, LevelSelect.levelToContinueAnim);
+		Assert.Empty(Engine.Errors);
+	}
 }
