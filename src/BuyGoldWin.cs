@@ -55,7 +55,12 @@ public class BuyGoldWin : MonoBehaviour {
 			}
 		}
 
-		// The "sorry" label shows when no price label is active in the hierarchy.
+		// Slots without a pack are hidden, so the grid closes up; the "sorry" label shows when no
+		// price label is active in the hierarchy.
+		for (int i = goldList == null ? 0 : goldList.Count; i < price.Length; i++)
+		{
+			price[i].transform.parent.gameObject.SetActive(false);
+		}
 		lableSorry.SetActive(!hasItem);
 		grid.Reposition();
 		noClickPanel.SetActive(false);

@@ -50,6 +50,17 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void APriceListWithoutGoldPacksHidesTheSlotsAndSaysSorry()
+	{
+		TestEnv.Boot();
+		GlobalDataKeeper.buyableItems.RemoveAll(i => i.type == BuyableItem.Type.Gold);
+		MenuController.runtime.OpenWindow(MenuController.Window.BuyGoldWin);
+		Player.Wait(0.5f);
+		Assert.NotNull(UI.Find("Sorry"));
+		Assert.Null(UI.Find("0"));
+	}
+
+	[Fact]
 	public void TheGameHudOpensTheGoldShopPausedAndClosingItResumes()
 	{
 		TestEnv.Boot();
