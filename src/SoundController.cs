@@ -236,7 +236,8 @@ public class SoundController : MonoBehaviour {
 
 
         // When mustStopPrev is false, the current track is neither stopped nor replaced as
-        // current. The new clip plays once over it without looping.
+        // current. The new clip plays once over it without looping; played as the track, it
+        // loops again.
         if (mustStopPrev)
             curMusicName = mName.ToLower();
 
@@ -245,11 +246,15 @@ public class SoundController : MonoBehaviour {
             musicDict[mName.ToLower()][0].loop=false;
             musicDict[mName.ToLower()][0].volume=MusicVolume;
         }
+        else if (musicDict.ContainsKey(mName.ToLower()))
+            musicDict[mName.ToLower()][0].loop = true;
 
         if (!musicDict.ContainsKey(mName.ToLower()))
             return;
 
-        MusicSource = musicDict[mName.ToLower()][0];
+        // An overlay leaves MusicSource on the current track, so volume changes still reach it.
+        if (mustStopPrev)
+            MusicSource = musicDict[mName.ToLower()][0];
         musicDict[mName.ToLower()][0].Play();
 		musicDict[mName.ToLower()][0].volume = MusicVolume;
 

@@ -126,5 +126,9 @@ public class BootTests
 		Assert.False(Playing("star"));
 		SoundController.MusicPlay("gamemusic", true);
 		Assert.True(Playing("gamemusic") && !Playing("menumusic"));
+		// With a clip played once over the track, the music volume still reaches the track.
+		SoundController.MusicPlay("menumusic", false);
+		SoundController.MusicVolume = 0.5f;
+		Assert.Equal(0.5f, Engine.Objects.Select(o => o.GetComponent<AudioSource>()).First(a => a != null && a.clip.name == "gamemusic").volume);
 	}
 }
