@@ -67,7 +67,7 @@ public class Wallbtn : MonoBehaviour
 			this.gameObject.SetActive(true);
 			bg.spriteName = "gate_1";
 			// Hides the marker arrows while the level behind the gate is still locked.
-			if(LevelSelect.runtime.allLevel[levelToOpenNext.GetLevelNumber() - 1].GetLevelstatus() < 0)
+			if(levelToOpenNext != null && LevelSelect.runtime.allLevel[levelToOpenNext.GetLevelNumber() - 1].GetLevelstatus() < 0)
 			{
 				point[0].transform.parent.gameObject.SetActive(false);
 			}
@@ -206,10 +206,13 @@ public class Wallbtn : MonoBehaviour
 
 		if (GlobalDataKeeper.starsCount >= starsNeedToOpen)
 		{
-            // Level numbers are 1-based and allLevel indices are 0-based, hence the -1.
-            GlobalDataKeeper.runtime.OpenNextLevel(levelToOpenNext.GetLevelNumber() - 1);
-			levelToOpenNext.StartAnimation(Levelbtn.AnimState.Road);
-			levelToOpenNext.event_RoadAnimEnded = RoadAnimEnd;
+			if (levelToOpenNext != null)
+			{
+				// Level numbers are 1-based and allLevel indices are 0-based, hence the -1.
+				GlobalDataKeeper.runtime.OpenNextLevel(levelToOpenNext.GetLevelNumber() - 1);
+				levelToOpenNext.StartAnimation(Levelbtn.AnimState.Road);
+				levelToOpenNext.event_RoadAnimEnded = RoadAnimEnd;
+			}
 
 			GlobalDataKeeper.runtime.SetWallStatus(this.gameObject.name, 1);
 
