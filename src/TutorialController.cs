@@ -122,6 +122,7 @@ public class TutorialController : MonoBehaviour {
         delayPerFraze = 10;
         textLable.text = localazeText;
         SwitchFrameSide(TextKeeper.Get(key + "_side"));
+        SwitchPicture(TextKeeper.Get(key + "_picture"));
     }
 
     /// <summary>
