@@ -56,7 +56,7 @@ public class NomoreLife : BaseWindow {
                     Kontagent.LogEvent(Kontagent.Subtype.it_plus_five_lives, "plus_five_lives");
                 }
             }
-            else if (GlobalDataKeeper.goldCount <= (int)bitem.price)
+            else if (GlobalDataKeeper.goldCount < (int)bitem.price)
             {
                 MenuController.runtime.OpenWindow(MenuController.Window.BuyGoldWin, true);
                 return;
