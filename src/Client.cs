@@ -187,9 +187,8 @@ public class Client : MonoBehaviour {
             if (int.Parse(loaded["localizationVersion"]) > localizationVersion)
             {
                 localizationVersion = int.Parse(loaded["localizationVersion"]);
-                PlayerPrefsX.SetInt("localizationVersion", localizationVersion);
-                // Localization is fetched only when its version rises, so a failed download is not
-                // retried until the server version rises again.
+                // The raised version is stored once the file is written, so a failed download is
+                // fetched again at the next start.
                 yield return StartCoroutine(LoadLocalization());
             }
         }
@@ -199,8 +198,8 @@ public class Client : MonoBehaviour {
 
     /// <summary>
     /// Version 0 reads levels from Resources; any other value is used as the cache version, so
-    /// raising it forces a fresh download of Level.unity3d. On a download error the levels are left
-    /// unset.
+    /// raising it forces a fresh download of Level.unity3d. On a download error the levels are read
+    /// from Resources.
     /// </summary>
     IEnumerator LoadBalane()
     {
@@ -224,12 +223,16 @@ public class Client : MonoBehaviour {
                 // GlobalDataKeeper.
                 bundle.Unload(false);
             }
+            else
+            {
+                GlobalDataKeeper.SetLevels(Resources.LoadAll("LevelsXML"));
+            }
         }
     }
 
     /// <summary>
     /// Same scheme as the balance data: version 0 reads the bundled Item/item asset, otherwise
-    /// Price.unity3d is cached under priceVersion.
+    /// Price.unity3d is cached under priceVersion, and the bundled asset is read on a download error.
     /// </summary>
     IEnumerator LoadPrice()
     {
@@ -251,6 +254,10 @@ public class Client : MonoBehaviour {
                 ReadBuyableItems(price);
                 bundle.Unload(false);
             }
+            else
+            {
+                ReadBuyableItems(Resources.Load("Item/item"));
+            }
         }
     }
 
@@ -270,6 +277,7 @@ public class Client : MonoBehaviour {
             {
                 NGUIDebug.Log(Application.persistentDataPath);
                 File.WriteAllText(Application.persistentDataPath + "/English.txt", www.text);
+                PlayerPrefsX.SetInt("localizationVersion", localizationVersion);
             }
         }
     }
@@ -297,7 +305,7 @@ public class Client : MonoBehaviour {
                 {
                     BuyableItem item = new BuyableItem();
                     item.count = int.Parse(textReader.GetAttribute("count"));
-                    item.price = float.Parse(textReader.GetAttribute("price"));
+                    item.price = float.Parse(textReader.GetAttribute("price"), System.Globalization.CultureInfo.InvariantCulture);
                     item.bonusGold = int.Parse(textReader.GetAttribute("bonusGold"));
                     item.type = (BuyableItem.Type)System.Enum.Parse(typeof(BuyableItem.Type), textReader.GetAttribute("name"));
                     itemBuy.Add(item);
@@ -310,8 +318,7 @@ public class Client : MonoBehaviour {
 
 
     /// <summary>
-    /// Registr is started but not awaited, so when no uid is stored the upload goes to the base
-    /// user URL with an empty uid.
+    /// When no uid is stored yet, registration runs first, so the upload goes to the new uid.
     /// </summary>
     public IEnumerator SendingData()
     {
@@ -320,7 +327,7 @@ public class Client : MonoBehaviour {
         uid = PlayerPrefsX.GetString("uid");
         if (string.IsNullOrEmpty(uid))
         {
-            StartCoroutine(Registr());
+            yield return StartCoroutine(Registr());
         }
         if (input != null)
         {                       

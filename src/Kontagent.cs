@@ -29,7 +29,7 @@ public class Kontagent
         // Value is multiplied by 100 before sending, so 4.99 goes out as 499; float rounding can
         // give a value like 498.99997.
         float val = value * 100;
-        string url = baseHttp + baseApiUrl + api_key + "/mtu/?s=" + Client.UID + "&v=" + val.ToString();
+        string url = baseHttp + baseApiUrl + api_key + "/mtu/?s=" + Client.UID + "&v=" + val.ToString(System.Globalization.CultureInfo.InvariantCulture);
         StartNewThreed(url);
     }
 
@@ -281,9 +281,9 @@ public class Kontagent
 
         
 
-        // Base64 keeps JSON characters such as quotes and braces out of the raw query, but '+',
-        // '/' and '=' are appended without URL-encoding.
-        aditionalData = "&data=" + Convert.ToBase64String(Encoding.ASCII.GetBytes(myLevelProps.toJson()));
+        // Base64 keeps JSON characters such as quotes and braces out of the raw query; its '+', '/'
+        // and '=' are URL-encoded.
+        aditionalData = "&data=" + Uri.EscapeDataString(Convert.ToBase64String(Encoding.ASCII.GetBytes(myLevelProps.toJson())));
 
         return aditionalData;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -14,7 +15,7 @@ using Xunit;
 public class ServerTests : IDisposable
 {
 	readonly string upload = Path.Combine(TestEnv.Root, "upload");
-	readonly GameServer server;
+	GameServer server;
 
 	public ServerTests()
 	{
@@ -67,9 +68,17 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void RaisedVersionsAreStoredAndFetchedLowerOnesIgnoredAndVersionZeroReadsResources()
 	{
-		Boot();
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Boot(); } finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(2, PlayerPrefsX.GetInt("localizationVersion", 0));
 		Assert.Equal("LevelNum = Stage\n", File.ReadAllText(Path.Combine(TestEnv.PersistentPath, "English.txt")));
+		Assert.Equal(19, GlobalDataKeeper.buyableItems.Count);
+		Assert.Equal(0.99f, GlobalDataKeeper.buyableItems.Single(i => i.count == 100).price);
+		Assert.Equal(Resources.LoadAll("LevelsXML").Length, GlobalDataKeeper.totalLevel);
+
+		// A stored bundle version whose download fails (the server has no bundles) reads the bundled data.
+		Boot(() => { PlayerPrefsX.SetInt("balanceVersion", 1); PlayerPrefsX.SetInt("priceVersion", 1); });
 		Assert.Equal(19, GlobalDataKeeper.buyableItems.Count);
 		Assert.Equal(Resources.LoadAll("LevelsXML").Length, GlobalDataKeeper.totalLevel);
 
@@ -110,11 +119,25 @@ public class ServerTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void AnUploadWithNoUidYetRegistersFirst()
+	{
+		server.Stop();
+		Boot();
+		Assert.Equal("", Client.UID);
+		server = new GameServer(upload, TestEnv.ProxyPort);
+		Player.Pause(true);
+		GlobalDataKeeper.openedLevel = 2;
+		Player.Tap("btnPlay");
+		Player.Wait(0.1f);
+		Assert.Contains("\"lvl1\":\"0,0\"", server.UserData(PlayerPrefsX.GetString("uid")));
+	}
+
 	/// <summary>The JSON in the Base64 data payload of a recorded analytics event.</summary>
 	static string Data(string record)
 	{
 		string data = record.Substring(record.IndexOf("&data=") + 6).Split(' ')[0];
-		return Encoding.ASCII.GetString(Convert.FromBase64String(data));
+		return Encoding.ASCII.GetString(Convert.FromBase64String(Uri.UnescapeDataString(data)));
 	}
 
 	[Fact]
