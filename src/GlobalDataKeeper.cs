@@ -207,9 +207,9 @@ public class GlobalDataKeeper : MonoBehaviour
 
 	public  void OpenNextLevel(int level)
 	{
-		// Only levels already known to levelStatus can be opened; an unknown next level is
-		// ignored.
-		if(levelStatus.ContainsKey(level+1))
+		// Only a locked level known to levelStatus is opened; an unknown next level is ignored and
+		// one already open keeps its stars.
+		if(levelStatus.ContainsKey(level+1) && levelStatus[level+1] < 0)
 			{
 				levelStatus[ level +1 ] = 0;
 			}
@@ -357,6 +357,7 @@ public class GlobalDataKeeper : MonoBehaviour
 		totalLevel =  levelDictionary.Count;
 		levelStatus.Clear();
 		hightScore.Clear();
+		openedLevel = 0;
 		
 		foreach( string key in levelDictionary.Keys)
 		{
@@ -364,8 +365,7 @@ public class GlobalDataKeeper : MonoBehaviour
 			int  _name= (int.Parse(key.Replace("level_", string.Empty)));
 			var level_status = PlayerPrefsX.GetInt("level"+_name.ToString(), -1);
 			var level_score = PlayerPrefsX.GetInt("score"+_name.ToString(), 0);
-			// openedLevel is added to, never reset, so calling Load again counts the unlocked
-			// levels twice.
+			// openedLevel is counted afresh on each Load.
 			if(level_status>=0 && _name < 1000)
 			openedLevel++;
 			hightScore.Add(_name, level_score);

@@ -219,6 +219,17 @@ public class MapTests
 	}
 
 	[Fact]
+	public void AFirstWinKeepsTheStarsOfTheLevelAfterIt()
+	{
+		Progress(3, 0, 2);
+		Start();
+		Win(2, 1);
+		ToMap();
+		Player.Wait(1);
+		Assert.Equal(2, GlobalDataKeeper.runtime.levelStatus[3]);
+	}
+
+	[Fact]
 	public void TheAvatarWaitsForTheMapTaskOfALevelWithAnEnemy()
 	{
 		Progress(3, 3, 3, 0);
