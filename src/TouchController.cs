@@ -1567,8 +1567,7 @@ public class TouchController : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys everything in the trash and empties the history. This clears only the list, not the
-    /// cursor z.
+    /// Destroys everything in the trash and empties the history, and puts the cursor z back to 0.
     /// </summary>
     public void ClearTrash()
     {
@@ -1581,6 +1580,7 @@ public class TouchController : MonoBehaviour
         }     
         trashcan.Clear();
         CancelsList.Clear();
+        z = 0;
     }
 
     private void CreateIcons(bool isRedo)

@@ -240,6 +240,13 @@ public class EditorTests
 		Assert.Equal(new Vector2(1, 1), At(green));
 		Player.Tap("btnSave");
 		Assert.Equal(11, SaveAndLoad.LoadLevel(1).allChip.Count);
+
+		Player.Tap("btnLoad");
+		Choose("btnEgipt_1", "btnLevel_1");
+		Place("btnSimple2", 3, 2);
+		var placed = Chip(3, 2);
+		Player.Key(KeyCode.Z);
+		Assert.False(placed.gameObject.activeSelf);
 	}
 
 	[Fact]
