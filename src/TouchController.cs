@@ -765,7 +765,7 @@ public class TouchController : MonoBehaviour
 
     /// <summary>
     /// A new group is named by the current group count ("D2", e.g. "03"), added to the runtime
-    /// list, and placed at the origin.
+    /// list, and placed at the centre of the selected chips.
     /// </summary>
     public void CreateGroup()
     {
@@ -790,14 +790,16 @@ public class TouchController : MonoBehaviour
                 clusterCenter += chip.localPosition; //Складываю координаты
             }
             // Each chip is then shifted by the mean, which centres the cluster on the group
-            // origin. Example: chips at (1, 0) and (3, 2) give centre (2, 1) and new locals (-1,
-            // -1) and (1, 1).
+            // origin, and the group is moved by the same mean, so no chip moves on the field.
+            // Example: chips at (1, 0) and (3, 2) give centre (2, 1), new locals (-1, -1) and
+            // (1, 1), and the group at (2, 1).
             clusterCenter /= chipForMove.Count; //Делю на количество членов кластера
 
             foreach (var chip in chipForMove)
             {
                 chip.localPosition -= clusterCenter;
             }
+            groupGameObject.transform.localPosition += clusterCenter;
         }       
     }
 
@@ -904,7 +906,7 @@ public class TouchController : MonoBehaviour
     /// </summary>
     public void UpdateInputValue()
     {
-        if (selectIcoList.Count != 0 && curentGroup != null)
+        if (selectIcoList.Count != 0 && chipForMove.Contains(curentGroup))
         {
             objectForNewPos = selectObject.transform.parent;
         }

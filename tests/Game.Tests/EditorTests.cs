@@ -261,17 +261,19 @@ public class EditorTests
 		var group = left.parent;
 		Assert.Equal(("00", group), (group.name, right.parent));
 		Assert.Equal(group.GetComponent<GroupInspector>(), GenWindow.runtime.groupList.Single());
-		Assert.Equal((new Vector2(-0.5f, 0), new Vector2(0.5f, 0)), (At(left), At(right)));
+		Assert.Equal((new Vector2(-1.5f, 0.5f), new Vector2(-2, 0.5f), new Vector2(-1, 0.5f)), (At(group), At(left), At(right)));
 
 		Click(0, 0.5f);
-		Click(0.5f, 0);
-		Click(0.5f, 0);
-		Drag(0.5f, 0, 0, -1);
-		Assert.Equal((new Vector2(0, -1), new Vector2(-0.5f, -1), new Vector2(0.5f, -1)), (At(group), At(left), At(right)));
+		Click(-1, 0.5f);
+		Assert.Equal(("-1", "0.5"), (UI.Find("X").GetComponent<UIInput>().value, UI.Find("Y").GetComponent<UIInput>().value));
+		Click(-1, 0.5f);
+		Drag(-1, 0.5f, 0, -1);
+		Assert.Equal((new Vector2(-1.5f, -0.5f), new Vector2(-2, -0.5f), new Vector2(-1, -0.5f)), (At(group), At(left), At(right)));
+		Assert.Equal("-1.5", UI.Find("X").GetComponent<UIInput>().value);
 
 		Player.Tap("btnMirror");
-		var copies = Chips().Where(c => At(c.transform).y == -1 && c.transform.parent.name == "Field").Select(c => c.transform).ToArray();
-		Assert.Equal(new[] { -0.5f, 0.5f }, copies.Select(c => At(c).x).OrderBy(x => x));
+		var copies = Chips().Where(c => At(c.transform).y == -0.5f && c.transform.parent.name == "Field").Select(c => c.transform).ToArray();
+		Assert.Equal(new[] { 1f, 2f }, copies.Select(c => At(c).x).OrderBy(x => x));
 		Assert.All(copies, c => Assert.Equal(180, Turn(c)));
 
 		Player.Tap("btnRandomGroup");
