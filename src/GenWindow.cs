@@ -242,9 +242,10 @@ public class GenWindow : MonoBehaviour
 
         SaveAndLoad.SavePattern(figureDic);
 
-        // Empty or inactive groups are destroyed before saving. The i-- keeps the loop on the
-        // element that slides into the removed slot. Surviving groups are renamed to their list
-        // index first, so the names saved for groups and for their chips agree.
+        // Empty or inactive groups are destroyed before saving, at once, so the scan of the field
+        // below no longer finds them. The i-- keeps the loop on the element that slides into the
+        // removed slot. Surviving groups are renamed to their list index first, so the names saved
+        // for groups and for their chips agree.
         for (int i = 0; i < runtime.groupList.Count; i++)
         {
             runtime.groupList[i].gameObject.name = i.ToString("D2");
@@ -253,7 +254,7 @@ public class GenWindow : MonoBehaviour
             {
                 if (runtime.groupList[i].gameObject != null)
                 {
-                    Destroy(runtime.groupList[i].gameObject);
+                    DestroyImmediate(runtime.groupList[i].gameObject);
                     runtime.groupList.RemoveAt(i);
                     i--;
                 }

@@ -429,6 +429,8 @@ public class EditorTests
 		Click(-2, 0.5f);
 		ShiftClick(-1, 0.5f);
 		Player.Tap("btnCreateGroup");
+		// the same chips grouped again leave the first group empty: it is not saved
+		Player.Tap("btnCreateGroup");
 		Player.Tap("btnRandomGroup");
 		Player.Tap("btnBoosts");
 		Place("btnFireball", 0, 2);
@@ -438,6 +440,7 @@ public class EditorTests
 		Drag(0, -1.8f, -2, -1);
 		Player.Tap("btnSave");
 		string saved = Saved(1);
+		Assert.Equal("00", SaveAndLoad.LoadLevel(1).allGroup.Single().nameGroup);
 		var before = Chips().Select(c => c.name + At(c.transform) + Turn(c.transform)).OrderBy(c => c).ToArray();
 		Assert.Contains("Fire_ball_bost(0.0, 2.0)0", before);
 		Assert.Contains("simple1_Gem(1.5, -0.8)30", before);
