@@ -206,7 +206,7 @@ public class SaveAndLoad
 			xmlWriter.WriteStartElement("scamp");
 			xmlWriter.WriteAttributeString("name",_levelSeting.allScump[i].nameScump);
 			xmlWriter.WriteAttributeString("scores", _levelSeting.allScump[i].scoreValue.ToString());
-            xmlWriter.WriteAttributeString("pos", _levelSeting.allScump[i].posScump.ToString());
+            xmlWriter.WriteAttributeString("pos", _levelSeting.allScump[i].posScump.ToString("F2"));
             // The extra attributes belong only to the exact name "SuckerGem". Load falls back to 4
             // and true when they are missing.
             if(_levelSeting.allScump[i].nameScump == "SuckerGem")

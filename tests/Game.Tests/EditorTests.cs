@@ -510,6 +510,7 @@ public class EditorTests
 		Edit();
 		Player.Tap("btnBoosts");
 		Place("btnBlackHole", -2, -1);
+		Player.Key(KeyCode.RightArrow);
 		Player.Gui("0", "750");
 		Player.Wait(0.1f);
 		Assert.Equal(750, Engine.Objects.Single(o => o.GetComponent<BlackHole>() != null).GetComponent<BlackHole>().scoreToFire);
@@ -539,7 +540,7 @@ public class EditorTests
 
 		Player.Tap("btnSave");
 		string saved = Saved(1);
-		Assert.Contains("name=\"BlackHole\" scores=\"750\"", saved);
+		Assert.Contains("name=\"BlackHole\" scores=\"750\" pos=\"(-1.99, -1.00, 1.00)\"", saved);
 		Assert.Contains("suckerCount=\"6\" canRotating=\"True\"", saved);
 		Assert.Contains("higth=\"250\"", saved);
 	}
