@@ -31,6 +31,7 @@ public class GenWinController : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		runtime = null;
+		if (runtime == this)
+			runtime = null;
 	}
 }

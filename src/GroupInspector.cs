@@ -6,7 +6,6 @@ using System.Collections.Generic;
 /// </summary>
 public class GroupInspector : MonoBehaviour {
 
-    [HideInInspector]
     public List<BaseObstacles> GetAllChip() {
 
         var list = new List<BaseObstacles>();
