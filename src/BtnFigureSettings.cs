@@ -53,8 +53,11 @@ public class BtnFigureSettings : MonoBehaviour {
         if (string.IsNullOrEmpty(input.value))
             return;
 
-        // int.Parse throws on non-numeric text such as "-" alone.
-        countChip = int.Parse(input.value);
+        // Text that is not a number, such as "-" alone, leaves the count as it was.
+        int count;
+        if (!int.TryParse(input.value, out count))
+            return;
+        countChip = count;
 
         eventReciver.SendMessage("ValueIsChanged", SendMessageOptions.DontRequireReceiver);
     }

@@ -61,9 +61,10 @@ public class CollectChipSettings : MonoBehaviour {
         if (string.IsNullOrEmpty(UIInput.current.value))
             return;
 
-		// Reads input.value while the guard checks UIInput.current. int.Parse throws on
-		// non-numeric text.
-		neadTocollect = int.Parse(input.value);
+		// Reads input.value while the guard checks UIInput.current. Text that is not a number,
+		// such as "-" alone, is ignored.
+		if (!int.TryParse(input.value, out neadTocollect))
+			return;
 
 		// The required count is capped at the number on the field, except for cannon_Gem, which
 		// has no cap.

@@ -281,7 +281,15 @@ public class SaveAndLoad
         xmlReader = new XmlTextReader(reader);
        
        
-        return Load(xmlReader);
+        // The file is closed also when a malformed file makes Load throw.
+        try
+        {
+            return Load(xmlReader);
+        }
+        finally
+        {
+            reader.Close();
+        }
     }
         
 

@@ -378,7 +378,7 @@ public class TouchController : MonoBehaviour
               
                 chipForMove.Add(tempChip);
                 Transform tempSelect = Instantiate(selectedIco.transform) as Transform;                
-                tempSelect.localPosition = tempChip.localPosition + new Vector3(0, 0, 1);
+                tempSelect.position = tempChip.position + new Vector3(0, 0, 1);
                 selectIcoList.Add(tempSelect);
                 // One history entry is added per pasted chip. Each entry records the selection
                 // list as it stands at that moment.
