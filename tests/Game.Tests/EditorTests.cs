@@ -240,6 +240,13 @@ public class EditorTests
 		Assert.Equal(new Vector2(1, 1), At(green));
 		Player.Tap("btnSave");
 		Assert.Equal(11, SaveAndLoad.LoadLevel(1).allChip.Count);
+
+		Player.Tap("btnLoad");
+		Choose("btnEgipt_1", "btnLevel_1");
+		Place("btnSimple2", 3, 2);
+		var placed = Chip(3, 2);
+		Player.Key(KeyCode.Z);
+		Assert.False(placed.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -254,17 +261,19 @@ public class EditorTests
 		var group = left.parent;
 		Assert.Equal(("00", group), (group.name, right.parent));
 		Assert.Equal(group.GetComponent<GroupInspector>(), GenWindow.runtime.groupList.Single());
-		Assert.Equal((new Vector2(-0.5f, 0), new Vector2(0.5f, 0)), (At(left), At(right)));
+		Assert.Equal((new Vector2(-1.5f, 0.5f), new Vector2(-2, 0.5f), new Vector2(-1, 0.5f)), (At(group), At(left), At(right)));
 
 		Click(0, 0.5f);
-		Click(0.5f, 0);
-		Click(0.5f, 0);
-		Drag(0.5f, 0, 0, -1);
-		Assert.Equal((new Vector2(0, -1), new Vector2(-0.5f, -1), new Vector2(0.5f, -1)), (At(group), At(left), At(right)));
+		Click(-1, 0.5f);
+		Assert.Equal(("-1", "0.5"), (UI.Find("X").GetComponent<UIInput>().value, UI.Find("Y").GetComponent<UIInput>().value));
+		Click(-1, 0.5f);
+		Drag(-1, 0.5f, 0, -1);
+		Assert.Equal((new Vector2(-1.5f, -0.5f), new Vector2(-2, -0.5f), new Vector2(-1, -0.5f)), (At(group), At(left), At(right)));
+		Assert.Equal("-1.5", UI.Find("X").GetComponent<UIInput>().value);
 
 		Player.Tap("btnMirror");
-		var copies = Chips().Where(c => At(c.transform).y == -1 && c.transform.parent.name == "Field").Select(c => c.transform).ToArray();
-		Assert.Equal(new[] { -0.5f, 0.5f }, copies.Select(c => At(c).x).OrderBy(x => x));
+		var copies = Chips().Where(c => At(c.transform).y == -0.5f && c.transform.parent.name == "Field").Select(c => c.transform).ToArray();
+		Assert.Equal(new[] { 1f, 2f }, copies.Select(c => At(c).x).OrderBy(x => x));
 		Assert.All(copies, c => Assert.Equal(180, Turn(c)));
 
 		Player.Tap("btnRandomGroup");
@@ -420,6 +429,8 @@ public class EditorTests
 		Click(-2, 0.5f);
 		ShiftClick(-1, 0.5f);
 		Player.Tap("btnCreateGroup");
+		// the same chips grouped again leave the first group empty: it is not saved
+		Player.Tap("btnCreateGroup");
 		Player.Tap("btnRandomGroup");
 		Player.Tap("btnBoosts");
 		Place("btnFireball", 0, 2);
@@ -429,6 +440,7 @@ public class EditorTests
 		Drag(0, -1.8f, -2, -1);
 		Player.Tap("btnSave");
 		string saved = Saved(1);
+		Assert.Equal("00", SaveAndLoad.LoadLevel(1).allGroup.Single().nameGroup);
 		var before = Chips().Select(c => c.name + At(c.transform) + Turn(c.transform)).OrderBy(c => c).ToArray();
 		Assert.Contains("Fire_ball_bost(0.0, 2.0)0", before);
 		Assert.Contains("simple1_Gem(1.5, -0.8)30", before);
@@ -498,6 +510,7 @@ public class EditorTests
 		Edit();
 		Player.Tap("btnBoosts");
 		Place("btnBlackHole", -2, -1);
+		Player.Key(KeyCode.RightArrow);
 		Player.Gui("0", "750");
 		Player.Wait(0.1f);
 		Assert.Equal(750, Engine.Objects.Single(o => o.GetComponent<BlackHole>() != null).GetComponent<BlackHole>().scoreToFire);
@@ -527,7 +540,7 @@ public class EditorTests
 
 		Player.Tap("btnSave");
 		string saved = Saved(1);
-		Assert.Contains("name=\"BlackHole\" scores=\"750\"", saved);
+		Assert.Contains("name=\"BlackHole\" scores=\"750\" pos=\"(-1.99, -1.00, 1.00)\"", saved);
 		Assert.Contains("suckerCount=\"6\" canRotating=\"True\"", saved);
 		Assert.Contains("higth=\"250\"", saved);
 	}
