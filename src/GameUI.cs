@@ -312,9 +312,6 @@ public class GameUI : MonoBehaviour {
 				ScoreLable scoreGo = (Instantiate (ScoreLableForObstacles) as Transform).GetComponent<ScoreLable> ();
 				scoreGo.transform.parent = base.transform;
 				scoreGo.transform.localScale = Vector3.one;
-				// Enqueued at creation as well as on return, so the same label may sit in the
-				// queue twice.
-				lableQueue.Enqueue (scoreGo);
 				scoreGo.ShowScore (val, target.position, isnormalcolor);
 			}
 			Score += (int)val;
@@ -334,7 +331,6 @@ public class GameUI : MonoBehaviour {
 			SpawnIcon scoreGo = (Instantiate (SpawnIconTransform) as Transform).GetComponent<SpawnIcon> ();
 			scoreGo.transform.parent = base.transform;
 			scoreGo.transform.localScale = Vector3.one;
-			IconQueue.Enqueue (scoreGo);
 			if(to==Vector3.zero)
 				scoreGo.ShowIcon (_type, target);
 			else

@@ -99,6 +99,8 @@ public class GhostBullet : MonoBehaviour {
         }
 
         triggerPoint = -1;
+        // A new preview may stop at the obstacle that stopped the last one.
+        AimPoint.obstacles_prew = null;
         CheckAimForTrigger();
 
     }
@@ -115,11 +117,12 @@ public class GhostBullet : MonoBehaviour {
 
                 Vector2 velocityAimPoint = Vector2.zero;
                 if (i > 2) {
-                    // The velocity is estimated from the two points before the hit; with i of 2 or
-                    // less it stays zero.
-                    velocityAimPoint = (aimSprits[i - 1].transform.position - aimSprits[i - 2].transform.position) / Time.fixedDeltaTime;
+                    // The velocity is estimated from the two points before the hit, which lie one
+                    // preview step (a physics step divided by 2.5) apart; with i of 2 or less it stays zero.
+                    velocityAimPoint = (aimSprits[i - 1].transform.position - aimSprits[i - 2].transform.position) / (Time.fixedDeltaTime / 2.5f);
                 }
-                if (Launcher.runtime.aimUsed && !isBlackHole) {
+                // A hit on the first point has no point before it to start the ghost ball from.
+                if (Launcher.runtime.aimUsed && !isBlackHole && i > 0) {
                     transform.position = aimSprits[i - 1].transform.position;
                     rigidbody2D.isKinematic = false;
                     rigidbody2D.velocity = velocityAimPoint;

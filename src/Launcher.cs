@@ -338,7 +338,7 @@ public class Launcher : MonoBehaviour {
             goalPosition = new Vector2(x, y);
 		}
         
-        float gX = Camera.main.ScreenToWorldPoint(goalPosition).x;
+        float gX = Camera.main.ScreenToWorldPoint(goalPosition).x - transform.position.x;
         // Vertical distance is measured downward from the cannon and clamped at 0, so a goal above
         // the cannon gives gX/0 and Atan returns ±90°.
         float gY = -1*(Camera.main.ScreenToWorldPoint(goalPosition).y - transform.position.y);
@@ -402,6 +402,8 @@ public class Launcher : MonoBehaviour {
 				if(timeForTouch<0.3f){
 				if(UICamera.hoveredObject==null || 
 				   (UICamera.hoveredObject!=null && !UICamera.hoveredObject.CompareTag("btns") )){
+						// The shot goes where the cannon points, also before a held drag first drew the aim.
+						speed = ghostspeed;
 						FireBullet();
 						// A new bullet is loaded only when the shot actually left; a refused shot
 						// keeps the current one.

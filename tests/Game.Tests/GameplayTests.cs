@@ -93,6 +93,40 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void TheAimBoostsPreviewGoesOnPastTheGemTheBallBouncesOff()
+	{
+		TestEnv.Boot();
+		GlobalDataKeeper.openedLevel = 20;
+		Enter(1);
+		Ok();
+		Player.Tap("BoostAim");
+		// Aimed at the gem under the cannon, then a little further right: each preview shows the bounce.
+		foreach (int dx in new[] { 5, 20 })
+		{
+			Player.Touch(500, 300, 1, dx, 0);
+			Player.Wait(0.5f);
+			Assert.Equal(60, Live<AimPoint>().Count(p => p.sprite.enabled));
+		}
+	}
+
+	[Fact]
+	public void TheFirstTapFiresAndBallsScoringTogetherShowALabelAndAnIconEach()
+	{
+		TestEnv.Boot();
+		Enter(17);
+		Ok();
+		// Before any aim is set, a tap fires the ball where the cannon points: straight down.
+		Player.Touch(500, 300);
+		Assert.True(BallsInFlight().Single().velocity.y < -6);
+		// Two more at once: three direct hits on the middle urn within a second.
+		Player.Touch(500, 300);
+		Player.Touch(500, 300);
+		Player.Wait(0.8f);
+		Assert.Equal(3, Live<ScoreLable>().Count(l => l.GetComponent<UILabel>().text == "+1200"));
+		Assert.Equal(3, Live<SpawnIcon>().Count(i => i.GetComponent<UISprite>().spriteName == "DirectUrn"));
+	}
+
+	[Fact]
 	public void GemHitsScoreWithLabelsLightStarsAndTheLastOfATypeSpawnsAFireBall()
 	{
 		TestEnv.Boot();
@@ -103,7 +137,7 @@ public class GameplayTests
 		Player.Wait(0.6f);
 		Assert.Equal(50, GameUI.runtime.Score);
 		Assert.Contains(Live<ScoreLable>(), l => l.GetComponent<UILabel>().text == "+50");
-		Player.Wait(0.9f);
+		Player.Wait(1.2f);
 		Assert.Equal(50 + 100 + 5, GameUI.runtime.Score);
 		Assert.Null(UI.Find("Star1"));
 		Player.Wait(5);
@@ -148,7 +182,7 @@ public class GameplayTests
 		Shoot();
 		Assert.Equal("8", Label("BulletCount"));
 		for (int i = 2; i < 10; i++) Shoot();
-		Player.Wait(1);
+		Player.Wait(0.5f);
 		Assert.NotNull(UI.Find("Fireworks"));
 		Player.Wait(2);
 		Assert.Equal(new[] { "CongratulationWin" }, Windows());

@@ -10,7 +10,7 @@ using static TestEnv;
 /// <summary>
 /// The obstacles, the field boosts, the boosts a ball earns and the cap, fruit and chip-collect missions, each on a
 /// level that holds it, with the ball fired by touch. The test levels 18-24 put what a test needs under the cannon
-/// (a tap drops the ball straight onto it) or on the path of an aimed shot.
+/// (a tap fires the ball straight down onto it) or on the path of an aimed shot.
 /// </summary>
 public class ObstacleTests
 {
@@ -85,7 +85,7 @@ public class ObstacleTests
 	{
 		Play(19);
 		Func<CoreGem[]> thrown = () => Live<CoreGem>().Where(c => c.transform.parent.name == "Field").ToArray();
-		// The tap drops the ball through the fire-ball boost onto the cannon under it; tutorial 19 hides until the boost
+		// The tap fires the ball through the fire-ball boost onto the cannon under it; tutorial 19 hides until the boost
 		// is hit, then closes with its last page.
 		Player.Tap("btnNext");
 		GameplayTests.Shoot(2);
@@ -217,7 +217,7 @@ public class ObstacleTests
 		Assert.Equal(entry.x, ball.velocity.x);
 		Assert.InRange(ball.velocity.y, entry.y - 0.3f, entry.y);
 		// Below the exit the ball bounces on a cap wall.
-		Player.Wait(4);
+		Player.Wait(5);
 		Assert.Equal("Increase_ball_bost", Live<Bosts>().Single().name);
 	}
 
@@ -258,7 +258,7 @@ public class ObstacleTests
 			var ball = GameplayTests.BallsInFlight().Single().GetComponent<Bullet>();
 			var scales = new HashSet<float>();
 			int balls = 0, lit = -1;
-			for (int i = 0; i < 60; i++)
+			for (int i = 0; i < 80; i++)
 			{
 				Player.Wait(0.1f);
 				if (ball != null) scales.Add(ball.transform.localScale.x);
@@ -288,7 +288,7 @@ public class ObstacleTests
 		Player.Wait(10);
 		Assert.True(ball.GetHitCount < 30);
 		Assert.Empty(Live<Bosts>());
-		Player.Wait(10);
+		Player.Wait(30);
 		Assert.True(ball.GetHitCount >= 30);
 		Assert.Equal("Score_bost", Live<Bosts>().Single().name);
 		Assert.True(spring != null);

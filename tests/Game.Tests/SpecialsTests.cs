@@ -118,8 +118,8 @@ public class SpecialsTests
 		Assert.Equal(2, Stock(GlobalDataKeeper.BoostType.Anti_boost_bost));
 	}
 
-	/// <summary>Waits (15 s at most) until the monster walks in to 1.1 units from the middle, then drops three balls, which
-	/// fall on its row in about 1.1 s.</summary>
+	/// <summary>Waits (15 s at most) until the monster walks in to 1.1 units from the middle, then fires three balls straight
+	/// down, which reach its row in about 0.6 s.</summary>
 	static void ShootThreeAtTheMonster(Transform monster)
 	{
 		for (int frame = 0; frame < 900; frame++)
