@@ -37,7 +37,9 @@ public class Chain : BaseObstacles
         {
             for (int i = 0; i < allChain.Count; i++)
             {
-                Destroy(allChain[i].gameObject);
+                // A link that fell on the floor in play has already destroyed itself.
+                if (allChain[i] != null)
+                    Destroy(allChain[i].gameObject);
             }
             allChain.Clear();
         }

@@ -22,9 +22,9 @@ public class EnemyHealthBar : MonoBehaviour {
     {
         if (value >= 0)
         {
-            // The green line is 3 units shorter than 16 per point; negative values leave the last
-            // width unchanged.
-            greenLine.SetDimensions(16*value-3, 6);
+            // The green line is 3 units shorter than 16 per point, and empty at 0; negative values
+            // leave the last width unchanged.
+            greenLine.SetDimensions(value > 0 ? 16*value-3 : 0, 6);
         }
     }
 }

@@ -477,13 +477,13 @@ public class GameController : MonoBehaviour {
     {
         // The final sequence fires the remaining balls across a 120 degree arc. For example, 4
         // balls give a step of 30 degrees, so the angles are -60, -30, 0 and 30.
-        if (!Launcher.runtime.animationEndBulletPlay && Launcher.runtime.bulletsCount > 0)        {            Launcher.runtime.animationEndBulletPlay = true;            Launcher.runtime.canShot = false;            launcherDegreeStep = 120f / Launcher.runtime.bulletsCount;            StartCoroutine(FireNextDeadBall());        }        else if (GameUI.runtime.Score >= levelSetting.starScore[0])        {            if (Application.loadedLevelName == "Game")                PlayWinEffect();            else this.FireworksEnd();         }        else        {            canMoving = false;            MenuController.runtime.OpenWindow(MenuController.Window.LooseWindow, true);        }
+        if (!Launcher.runtime.animationEndBulletPlay && Launcher.runtime.bulletsCount > 0)        {            Launcher.runtime.animationEndBulletPlay = true;            Launcher.runtime.canShot = false;            launcherDegreeStep = 120f / Launcher.runtime.bulletsCount;            ballNum = 0;            StartCoroutine(FireNextDeadBall());        }        else if (GameUI.runtime.Score >= levelSetting.starScore[0])        {            if (Application.loadedLevelName == "Game")                PlayWinEffect();            else this.FireworksEnd();         }        else        {            canMoving = false;            MenuController.runtime.OpenWindow(MenuController.Window.LooseWindow, true);        }
     }
 
     /// <summary>
     /// Each call fires one ball and schedules the next after half a second. When none remain it
-    /// destroys the launcher's bullet. ballNum is never reset, so angles go on from where they
-    /// stopped.
+    /// destroys the launcher's bullet. ballNum starts at 0 with each sequence, so every sequence
+    /// spans the same arc.
     /// </summary>
     private IEnumerator FireNextDeadBall()    {        yield return new WaitForSeconds(0.5f);        float angle = -60f + launcherDegreeStep * ballNum;        ballNum++;        Launcher.runtime.transform.rotation = Quaternion.Euler(0, 0, angle);
         if (Launcher.runtime.bulletsCount > 0)        {            SoundController.SoundPlay("finalballstart", false);

@@ -12,11 +12,14 @@ public class WindComponent : MonoBehaviour
 
 	void FixedUpdate()
 	{
+		// An object destroyed inside the trigger sends no exit, so its collider is dropped here.
+		objects.RemoveAll(o => o == null);
 		for(int i = 0; i < objects.Count; i++)
 		{
-			// A collider with no attached rigidbody here would throw.
+			// A collider with no attached rigidbody has nothing to push.
 			Rigidbody2D r2d = objects[i].attachedRigidbody;
-			r2d.AddForce(Force);
+			if (r2d != null)
+				r2d.AddForce(Force);
 		}
 	}
 	

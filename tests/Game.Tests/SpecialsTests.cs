@@ -155,6 +155,7 @@ public class SpecialsTests
 		ShootThreeAtTheMonster(monster);
 		Assert.False(GameController.runtime.levelSetting.isEnemyMission);
 		Assert.Null(UI.Find("EnemyHealthBar"));
+		Assert.Equal(0, bar.Find("Bar/GreenLine").GetComponent<UISprite>().width);
 		Player.Wait(8);
 		Assert.Equal(new[] { "CongratulationWin" }, Windows());
 	}
