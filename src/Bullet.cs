@@ -319,7 +319,7 @@ public class Bullet : MonoBehaviour {
         }
 
         if (coll.gameObject.CompareTag("boost")) {
-            GameUI.runtime.IncreaseScoreWithLable(scoreHitBullet, Lable);
+            GameUI.runtime.IncreaseScoreWithLable(scoreHitBoost, Lable);
         }
 
         if (coll.gameObject.CompareTag("roof")) {

@@ -39,9 +39,8 @@ public class TiledSprite : MonoBehaviour
 		for (int p = 0; p < tpix.Length; p++)
 		{
 			pixelCount = p;
-			// Wraps the index back into the source pixels. An index equal to w*h is not wrapped
-			// and falls out of range; the catch leaves that pixel clear.
-			while (pixelCount > curPixel)
+			// Wraps the index back into the source pixels, so each repeat starts at the first one.
+			while (pixelCount >= curPixel)
 			{
 				pixelCount -= curPixel;
 			}
@@ -81,11 +80,11 @@ public class TiledSprite : MonoBehaviour
 			Rect tempSprite = new Rect (pos.x, Screen.height - pos.y, 100, 25);
 			GUI.contentColor = Color.white;
 
-			// Editor field of at most three digits; a changed value rebuilds the sprite.
+			// Editor field of at most three digits; a changed positive value rebuilds the sprite.
 			string stringTo = GUI.TextArea(tempSprite ,height.ToString(), 3);
 			int newLargeHeight = 0;
 
-			if(int.TryParse(stringTo , out newLargeHeight) && (height != newLargeHeight))
+			if(int.TryParse(stringTo , out newLargeHeight) && newLargeHeight > 0 && (height != newLargeHeight))
 			{
 				height = newLargeHeight;
 				Start();

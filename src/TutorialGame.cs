@@ -114,8 +114,7 @@ public class TutorialGame : MonoBehaviour
     {
         Bosts.BostHit = null;
 
-        // Launcher.runtime is null-checked here, but the tutorial 5 branch below calls it
-        // unguarded.
+        // The launcher and the field may be gone already when the scene unloads.
         if (Launcher.runtime != null)
         {
             Bullet[] bulletss = Launcher.runtime.transform.parent.GetComponentsInChildren<Bullet>();
@@ -128,12 +127,12 @@ public class TutorialGame : MonoBehaviour
             }
         }
 
-        if (tutorialNumber == 13)
+        if (tutorialNumber == 13 && GameController.runtime != null)
         {
              GameController.runtime.enemy.position = new Vector3(0, -3.78f, 0.5f);
         }
 
-        if (tutorialNumber == 5)
+        if (tutorialNumber == 5 && Launcher.runtime != null)
         {
             Launcher.runtime.UseAim();
         }

@@ -80,7 +80,7 @@ public class Urn : MonoBehaviour {
 			(collider2D as BoxCollider2D).center = centerColliderWithoutTop;
 		}
 		
-		_hasCap = hasCap;
+		_hasCap = hasCap && itHitTask;
 
 	}
 

@@ -162,7 +162,7 @@ public static partial class Scenes
 			ball.AddComponent<Bullet>().Set("sRender", sprite).Set("collisionCollider", body).Set("fireCollider", fire).Set("fireSprite", fireSprite)
 				.Set("Lable", Inspector.Node("Lable", ball.transform, 0, 0.3f).transform).Set("ballMaterial", bounce).Set("ballMaterialAim", bounce)
 				.Set("sprits", Sprites("ball", "ball_big", "ball_small", "ball_gray", "ball_green")).Set("maxSpeed", 10f)
-				.Set("scoreHitBullet", 10f).Set("scoreRoofHit", 100f).Set("percentEnemyHit", 0.1f);
+				.Set("scoreHitBullet", 10f).Set("scoreHitBoost", 10f).Set("scoreRoofHit", 100f).Set("percentEnemyHit", 0.1f);
 			return ball;
 		});
 	}
