@@ -288,7 +288,8 @@ public class ObstacleTests
 		Player.Wait(10);
 		Assert.True(ball.GetHitCount < 30);
 		Assert.Empty(Live<Bosts>());
-		Player.Wait(30);
+		// The boost lands at random, so it is looked at when it comes, before the ball can hit it.
+		for (int i = 0; i < 300 && Live<Bosts>().Length == 0; i++) Player.Wait(0.1f);
 		Assert.True(ball.GetHitCount >= 30);
 		Assert.Equal("Score_bost", Live<Bosts>().Single().name);
 		Assert.True(spring != null);
