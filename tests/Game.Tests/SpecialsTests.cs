@@ -118,8 +118,8 @@ public class SpecialsTests
 		Assert.Equal(2, Stock(GlobalDataKeeper.BoostType.Anti_boost_bost));
 	}
 
-	/// <summary>Waits (15 s at most) until the monster walks in to 1.1 units from the middle, then drops three balls, which
-	/// fall on its row in about 1.1 s.</summary>
+	/// <summary>Waits (15 s at most) until the monster walks in to 1.1 units from the middle, then fires three balls straight
+	/// down, which reach its row in about 0.6 s.</summary>
 	static void ShootThreeAtTheMonster(Transform monster)
 	{
 		for (int frame = 0; frame < 900; frame++)
@@ -155,6 +155,7 @@ public class SpecialsTests
 		ShootThreeAtTheMonster(monster);
 		Assert.False(GameController.runtime.levelSetting.isEnemyMission);
 		Assert.Null(UI.Find("EnemyHealthBar"));
+		Assert.Equal(0, bar.Find("Bar/GreenLine").GetComponent<UISprite>().width);
 		Player.Wait(8);
 		Assert.Equal(new[] { "CongratulationWin" }, Windows());
 	}
