@@ -6,6 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GroupInspector : MonoBehaviour {
 
+    [HideInInspector]
     public List<BaseObstacles> GetAllChip() {
 
         var list = new List<BaseObstacles>();
