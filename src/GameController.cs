@@ -68,21 +68,21 @@ public class GameController : MonoBehaviour {
         // Background index groups levels by fifteen: level 1 to 15 use BG_0, level 16 uses BG_1.
         // Levels above 10000 take the index from the ten-thousands digit instead, so level 20005
         // uses BG_1.
-        int a = Mathf.FloorToInt((levelForPlay - 1) / 15f);
+        int bgIndex = Mathf.FloorToInt((levelForPlay - 1) / 15f);
         if (levelForPlay > 10000)
         {
-            a = levelForPlay / 10000 - 1;
+            bgIndex = levelForPlay / 10000 - 1;
         }
-        UnityEngine.Object backGround = Resources.Load("LevelBackground/BG_" + a);
+        UnityEngine.Object backGround = Resources.Load("LevelBackground/BG_" + bgIndex);
         if (backGround != null)
-        {            this.bgMaterial.mainTexture = backGround as Texture;        } else Debug.LogError("Error To load BG_" + a);
+        {            this.bgMaterial.mainTexture = backGround as Texture;        } else Debug.LogError("Error To load BG_" + bgIndex);
         //Here load LevelSetting
         if (GlobalDataKeeper.runtime != null)
         {            levelSetting = GlobalDataKeeper.GetLevelByName("level_" + levelForPlay);
             // Levels above 10000 are logged as "B_<block>_<number in block>", for example level
             // 20005 becomes "B_2_5". Other levels are logged as their plain number.
             if (levelForPlay > 10000)
-            {                string Indexa = "B_" + Mathf.FloorToInt(levelForPlay*0.0001f) + "_" + ( levelForPlay - (10000 * Mathf.FloorToInt(levelForPlay*0.0001f)));                Kontagent.LogEvent(Kontagent.Subtype.st_level_begin, Indexa);            }
+            {                string levelId = "B_" + Mathf.FloorToInt(levelForPlay*0.0001f) + "_" + ( levelForPlay - (10000 * Mathf.FloorToInt(levelForPlay*0.0001f)));                Kontagent.LogEvent(Kontagent.Subtype.st_level_begin, levelId);            }
             else
             Kontagent.LogEvent(Kontagent.Subtype.st_level_begin, levelForPlay.ToString());        }
         else
@@ -94,9 +94,9 @@ public class GameController : MonoBehaviour {
         if (levelSetting != null)
         {            if (levelSetting.isEnemyMission)            {
                 fireworks.transform.localPosition = new Vector3(0,-0.47f, -1);
-                UnityEngine.Object monState = Resources.Load("Prefab/monsters/" + levelSetting.enemyName);
-                if (monState != null)
-                {                    enemy = (Instantiate(monState) as GameObject).transform;                }                else  Debug.LogError("Monster is not exist in folder Prefab/monsters/" + levelSetting.enemyName);
+                UnityEngine.Object monsterPrefab = Resources.Load("Prefab/monsters/" + levelSetting.enemyName);
+                if (monsterPrefab != null)
+                {                    enemy = (Instantiate(monsterPrefab) as GameObject).transform;                }                else  Debug.LogError("Monster is not exist in folder Prefab/monsters/" + levelSetting.enemyName);
             }
             //Destroy all Gem-----------------------------------------          -begin
             while (obstaklesParent.childCount != 0)
@@ -132,10 +132,10 @@ public class GameController : MonoBehaviour {
                 }
                 else
                 {
-                    UnityEngine.Object objState = Resources.Load("Prefab/obstakles/" + levelSetting.allChip[i].nameChip);
+                    UnityEngine.Object chipPrefab = Resources.Load("Prefab/obstakles/" + levelSetting.allChip[i].nameChip);
 
-                    if (objState != null)
-                    {                        chip = (Instantiate(objState) as GameObject).transform;
+                    if (chipPrefab != null)
+                    {                        chip = (Instantiate(chipPrefab) as GameObject).transform;
                     }
                 }
                 if(chip!= null)
@@ -173,16 +173,16 @@ public class GameController : MonoBehaviour {
             }
             for (int i = 0; i < levelSetting.allBost.Count; i++)
             {
-                Transform newScump = null;
-                UnityEngine.Object objState = Resources.Load("Prefab/bost/" + levelSetting.allBost[i].nameBoost);
-                if (objState != null)
-                {                    newScump = (Instantiate(objState) as GameObject).transform;
+                Transform newBost = null;
+                UnityEngine.Object bostPrefab = Resources.Load("Prefab/bost/" + levelSetting.allBost[i].nameBoost);
+                if (bostPrefab != null)
+                {                    newBost = (Instantiate(bostPrefab) as GameObject).transform;
                 }
-                if (newScump!= null)
+                if (newBost!= null)
                 {
-                    newScump.name = levelSetting.allBost[i].nameBoost;
-                    newScump.parent = obstaklesParent;
-                    newScump.position = levelSetting.allBost[i].posBost;
+                    newBost.name = levelSetting.allBost[i].nameBoost;
+                    newBost.parent = obstaklesParent;
+                    newBost.position = levelSetting.allBost[i].posBost;
                 }            }
             #region setpos_to_chips_in_randomgroups
 
@@ -309,9 +309,9 @@ public class GameController : MonoBehaviour {
         // checks are skipped.
         if (GlobalDataKeeper.runtime != null)
         {            if ((type == GlobalDataKeeper.BoostType.Open_urn_bost && !levelSetting.isCapMission) || GlobalDataKeeper.runtime.levelToOpenBoost[(int)type] > GlobalDataKeeper.openedLevel)            {                return;            }        }        Transform newBost = null;
-        UnityEngine.Object objState = Resources.Load("Prefab/bost/" + type.ToString());
-        if (objState != null)
-        {            newBost = (Instantiate(objState) as GameObject).transform;
+        UnityEngine.Object bostPrefab = Resources.Load("Prefab/bost/" + type.ToString());
+        if (bostPrefab != null)
+        {            newBost = (Instantiate(bostPrefab) as GameObject).transform;
         }
         if (newBost != null)
         {
@@ -339,9 +339,9 @@ public class GameController : MonoBehaviour {
             if (prewScore < levelSetting.allScump[i].scoreValue && levelSetting.allScump[i].scoreValue <= curScore)
             {
                 Transform newScump = null;
-                UnityEngine.Object objState = Resources.Load("Prefab/antiBoost/" + levelSetting.allScump[i].nameScump);
-                if (objState != null)
-                {                    newScump = (Instantiate(objState) as GameObject).transform;
+                UnityEngine.Object scumpPrefab = Resources.Load("Prefab/antiBoost/" + levelSetting.allScump[i].nameScump);
+                if (scumpPrefab != null)
+                {                    newScump = (Instantiate(scumpPrefab) as GameObject).transform;
                 }
                 if (newScump != null)
                 {
