@@ -91,7 +91,6 @@ public class Chain : BaseObstacles
         }
         if (showSettings)
         {
-            var areaPos = new Rect(r.x + 10, r.y - 100, w, h);
             GUILayout.BeginArea(new Rect(r.x + _x, r.y + _y, w, h), "Settings", "box");
             GUILayout.Space(20);
             GUILayout.BeginHorizontal();

@@ -209,8 +209,8 @@ public class GameController : MonoBehaviour {
                     obj.position = fruitPositionList[index];
                     fruitPositionList.RemoveAt(index);                }            }
             if (levelSetting.isChipCollectMission)            {                countCollectedItem = new int[  System.Enum.GetNames(typeof(CollectItemType)).Length];            }
-        }        countAllBaseObstakles = new int[System.Enum.GetNames(typeof(CollectItemType)).Length];        BaseObstacles[] cuobsch = (this.obstaklesParent.GetComponentsInChildren<BaseObstacles>());        foreach (BaseObstacles chgo in cuobsch)
-        {            if (chgo.curChypType != CollectItemType.none)            {                this.countAllBaseObstakles[(int)chgo.curChypType] += 1;            }        }
+        }        countAllBaseObstakles = new int[System.Enum.GetNames(typeof(CollectItemType)).Length];        foreach (BaseObstacles bo in (this.obstaklesParent.GetComponentsInChildren<BaseObstacles>()))
+        {            if (bo.curChypType != CollectItemType.none)            {                this.countAllBaseObstakles[(int)bo.curChypType] += 1;            }        }
         canMoving = true;
         // The fireworks animation calls FireworksEnd when it finishes, and that opens the win
         // window.
