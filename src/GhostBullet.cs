@@ -108,8 +108,8 @@ public class GhostBullet : MonoBehaviour {
     void CheckAimForTrigger() {
         for (var i = 0; i < (Launcher.runtime.aimUsed ? aimSprits.Length : 30); i++)
         {
-            bool isBlackHole = false;
-            if (triggerPoint != i && aimSprits[i].HasObstacles(ref isBlackHole)) {
+            bool isCollectItem = false;
+            if (triggerPoint != i && aimSprits[i].HasObstacles(ref isCollectItem)) {
                 triggerPoint = i;
                 for (int count = i; count < (Launcher.runtime.aimUsed ? aimSprits.Length : 30); count++) {
                     aimSprits[count].sprite.enabled = false;
@@ -122,7 +122,7 @@ public class GhostBullet : MonoBehaviour {
                     velocityAimPoint = (aimSprits[i - 1].transform.position - aimSprits[i - 2].transform.position) / (Time.fixedDeltaTime / 2.5f);
                 }
                 // A hit on the first point has no point before it to start the ghost ball from.
-                if (Launcher.runtime.aimUsed && !isBlackHole && i > 0) {
+                if (Launcher.runtime.aimUsed && !isCollectItem && i > 0) {
                     transform.position = aimSprits[i - 1].transform.position;
                     rigidbody2D.isKinematic = false;
                     rigidbody2D.velocity = velocityAimPoint;
@@ -195,12 +195,12 @@ public class GhostBullet : MonoBehaviour {
             return false;
 
         for (var i = triggerPoint + 1; i < triggerPoint + 3; i++) {
-            bool isBlackHole = false;
+            bool isCollectItem = false;
             float dt = Time.fixedDeltaTime / 2.5f;
             Vector3 step = rigidbody2D.velocity * dt;
             Vector3 gravityStep = Physics.gravity * dt * dt;
             aimSprits[i].transform.position = transform.position + (i - triggerPoint) * step + ((i - triggerPoint) * (i - triggerPoint) + (i - triggerPoint)) * gravityStep / 2;
-            if (aimSprits[i].HasObstacles(ref isBlackHole)) {
+            if (aimSprits[i].HasObstacles(ref isCollectItem)) {
                 return true;
             }
         }
