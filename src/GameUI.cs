@@ -328,13 +328,13 @@ public class GameUI : MonoBehaviour {
 			else
 				IconQueue.Dequeue ().ShowIcon (_type, target, to);
 		} else {
-			SpawnIcon scoreGo = (Instantiate (SpawnIconTransform) as Transform).GetComponent<SpawnIcon> ();
-			scoreGo.transform.parent = base.transform;
-			scoreGo.transform.localScale = Vector3.one;
+			SpawnIcon iconGo = (Instantiate (SpawnIconTransform) as Transform).GetComponent<SpawnIcon> ();
+			iconGo.transform.parent = base.transform;
+			iconGo.transform.localScale = Vector3.one;
 			if(to==Vector3.zero)
-				scoreGo.ShowIcon (_type, target);
+				iconGo.ShowIcon (_type, target);
 			else
-				scoreGo.ShowIcon (_type, target, to);
+				iconGo.ShowIcon (_type, target, to);
 		}
 	}
 
@@ -346,8 +346,8 @@ public class GameUI : MonoBehaviour {
 		ShowBonusIcon (_type, target, Vector3.zero);
 	}
 
-	public void ReturnToQueueIcon (SpawnIcon scoreGo) {
-		IconQueue.Enqueue (scoreGo);
+	public void ReturnToQueueIcon (SpawnIcon iconGo) {
+		IconQueue.Enqueue (iconGo);
 	}
 
 	public void ReturnToQueueLable (ScoreLable scoreGo) {
