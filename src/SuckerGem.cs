@@ -70,20 +70,20 @@ public class SuckerGem : BaseAntiBosts
 			// Editor-only fields let a designer set pointCount and rotation; non-numeric text is
 			// reverted to the current count.
 			Vector3 pos = Camera.main.WorldToScreenPoint(transform.position - new Vector3(0.3f, -1, 0) * 1);
-			Rect tempSprite = new Rect (pos.x, Screen.height - pos.y, 50, 25);
+			Rect positionRect = new Rect (pos.x, Screen.height - pos.y, 50, 25);
 
 
 			GUI.contentColor = Color.black;
-			stringTo = GUI.TextField(new Rect(tempSprite), stringTo, 25);
-			int newLargeHeight = 0;
+			stringTo = GUI.TextField(new Rect(positionRect), stringTo, 25);
+			int newPointCount = 0;
 
-			if(int.TryParse(stringTo, out newLargeHeight))
-				pointCount = newLargeHeight;
+			if(int.TryParse(stringTo, out newPointCount))
+				pointCount = newPointCount;
 			else
 				stringTo = pointCount.ToString();
 
-			tempSprite.x += 100;
-			isRotating = GUI.Toggle(tempSprite, isRotating, "R");
+			positionRect.x += 100;
+			isRotating = GUI.Toggle(positionRect, isRotating, "R");
 		}
 	}
 }

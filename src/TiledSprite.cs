@@ -77,11 +77,11 @@ public class TiledSprite : MonoBehaviour
 		{
 
 			Vector3 pos = Camera.main.WorldToScreenPoint(transform.position - new Vector3(0.3f, -0.5f, 0) * 1);
-			Rect tempSprite = new Rect (pos.x, Screen.height - pos.y, 100, 25);
+			Rect positionRect = new Rect (pos.x, Screen.height - pos.y, 100, 25);
 			GUI.contentColor = Color.white;
 
 			// Editor field of at most three digits; a changed positive value rebuilds the sprite.
-			string stringTo = GUI.TextArea(tempSprite ,height.ToString(), 3);
+			string stringTo = GUI.TextArea(positionRect ,height.ToString(), 3);
 			int newLargeHeight = 0;
 
 			if(int.TryParse(stringTo , out newLargeHeight) && newLargeHeight > 0 && (height != newLargeHeight))
