@@ -72,7 +72,7 @@ public class TeleportGem : BaseObstacles
 			for(int i = 0; i < bullets.Count; i++)
 			{
 				// Pull speed is 0.5 units per second; release fires within 0.1 units of centre.
-				bullets[i].transform.localPosition = (Vector3)Vector2.MoveTowards(bullets[i].transform.localPosition, Vector2.zero, Time.deltaTime * 0.5f);
+				bullets[i].transform.localPosition = Vector2.MoveTowards(bullets[i].transform.localPosition, Vector2.zero, Time.deltaTime * 0.5f);
 				if(bullets[i].transform.localPosition.sqrMagnitude < 0.01f)
 				{
 					// Removing inside the forward loop shifts the next bullet into index i, so it

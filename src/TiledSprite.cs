@@ -22,8 +22,8 @@ public class TiledSprite : MonoBehaviour
 	void Start () 
 	{    
 		renderer = GetComponent<SpriteRenderer>();
-		int w = (int)originalSprite.texture.width;
-		int h = (int)originalSprite.texture.height;   
+		int w = originalSprite.texture.width;
+		int h = originalSprite.texture.height;   
 		// Older texture and sprite are destroyed first, since Start reruns on each height change.
 		if (target != null) { DestroyImmediate(target); }
 
