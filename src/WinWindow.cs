@@ -26,14 +26,14 @@ public class WinWindow : BaseWindow
         // which gates the reward and the comic.
         starsCountStart = GlobalDataKeeper.runtime.levelStatus[GlobalDataKeeper.curLevel];
 
-        LevelSettings lungo = GlobalDataKeeper.GetLevelByName("level_" + GlobalDataKeeper.curLevel);
-        if (lungo != null && lungo.allRewards.Count > 0)
+        LevelSettings levelSettings = GlobalDataKeeper.GetLevelByName("level_" + GlobalDataKeeper.curLevel);
+        if (levelSettings != null && levelSettings.allRewards.Count > 0)
         {
             // The first reward is granted only on a first clear, so replays give nothing.
             if (GlobalDataKeeper.runtime.levelStatus[GlobalDataKeeper.curLevel] == 0)
             {
-                RewardWindow.count = lungo.allRewards[0].value;
-                RewardWindow.reward = lungo.allRewards[0].type;
+                RewardWindow.count = levelSettings.allRewards[0].value;
+                RewardWindow.reward = levelSettings.allRewards[0].type;
                 MenuController.runtime.AddWindowToQueue(MenuController.Window.RewardWindow);
             }
         }
@@ -173,12 +173,12 @@ public class WinWindow : BaseWindow
         SoundController.SoundStop("win");
 
         Time.timeScale = 1;
-        var lvlName = GlobalDataKeeper.curLevel.ToString() + "_intro";
+        var introKey = GlobalDataKeeper.curLevel.ToString() + "_intro";
         var txt = TextKeeper.Get(GlobalDataKeeper.curLevel.ToString() + "_intro");
 
         // TextKeeper appears to return the key itself when no intro exists. The comic plays only
         // on a first clear whose intro text parses as a number.
-        if (lvlName != txt && starsCountStart == 0)
+        if (introKey != txt && starsCountStart == 0)
         {
             // TryParse writes ComicsWindow.comicsNum even when it fails.
             if (int.TryParse(txt, out ComicsWindow.comicsNum))
