@@ -67,12 +67,12 @@ public class TutorialController : MonoBehaviour {
         numfraze = 0;
                 
         key = numlevel + "_" + prefix + numfraze;
-        string temp_text = TextKeeper.Get(key);
-        localazeText = Localization.Get(temp_text);
+        string textKey = TextKeeper.Get(key);
+        localazeText = Localization.Get(textKey);
         
         // TextKeeper.Get hands back the key itself when it has no entry, so equality means there
         // is no phrase for this level.
-        if (key == temp_text) {
+        if (key == textKey) {
             gameObject.SetActive(false);
             return false;
         }
@@ -109,8 +109,8 @@ public class TutorialController : MonoBehaviour {
         numfraze = 0;
 
         key = "comics_" + numlevel + "_" + numfraze;
-        string temp_text = TextKeeper.Get(key);
-        localazeText = Localization.Get(temp_text);
+        string textKey = TextKeeper.Get(key);
+        localazeText = Localization.Get(textKey);
                 
         if (Time.timeScale != 1) {
             Time.timeScale = 1;
@@ -145,12 +145,12 @@ public class TutorialController : MonoBehaviour {
                     key = numlevel + "_" + prefix + numfraze;
                 }
 
-                string temp_text = TextKeeper.Get(key);
-                localazeText = Localization.Get(temp_text);
+                string textKey = TextKeeper.Get(key);
+                localazeText = Localization.Get(textKey);
 
                 // A key that comes back unchanged marks the end of the phrase list, so the dialog
                 // closes by the same path as the skip button.
-                if (key == temp_text)
+                if (key == textKey)
                 {
                     tutorialEnd = true;
                     btnScipClick();
