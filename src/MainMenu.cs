@@ -24,9 +24,9 @@ public class MainMenu : MonoBehaviour {
     /// </summary>
     public void Center()        
     {        
-        float poZ = lastPos.y >= MapScale.CenterMapShift ? lastPos.y : MapScale.CenterMapShift;
-        poZ = lastPos.y >= MapScale.CenterMapShiftTop ? MapScale.CenterMapShiftTop : poZ;
-        centerChild.transform.localPosition = new Vector3(0, poZ, 0);
+        float posY = lastPos.y >= MapScale.CenterMapShift ? lastPos.y : MapScale.CenterMapShift;
+        posY = lastPos.y >= MapScale.CenterMapShiftTop ? MapScale.CenterMapShiftTop : posY;
+        centerChild.transform.localPosition = new Vector3(0, posY, 0);
         centerChild.CenterOn(centerChild.transform);
     }
 
