@@ -23,9 +23,9 @@ public class NewBostWin : BuyableItemBase
     /// </summary>
     public void InitWindow(BuyableItem.Type type)
     {
-        int t = (int)type;
-        nameBost.text = Localization.Get(nameItem[t]);
-        picture.spriteName = spritename[t];
+        int index = (int)type;
+        nameBost.text = Localization.Get(nameItem[index]);
+        picture.spriteName = spritename[index];
         // The count shown is always 3, whatever the item.
         countLable.text = "3";
     }
