@@ -25,8 +25,7 @@ public class RewardWindow : BuyableItemBase {
             return;
         }
         BuyableItem.Type type = (BuyableItem.Type)System.Enum.Parse(typeof(BuyableItem.Type), reward);
-        int t = (int)type;
-        picture.spriteName = spritename[t];
+        picture.spriteName = spritename[(int)type];
         countLable.text = count.ToString();
         // The reward is granted on display, so opening the window twice grants it twice.
         GlobalDataKeeper.runtime.AddReward(reward, count);
