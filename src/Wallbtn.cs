@@ -107,7 +107,7 @@ public class Wallbtn : MonoBehaviour
 		WallClick();
 		
 		// The object name must begin with a digit, or int.Parse throws.
-		int temp = int.Parse(name.Substring(0, 1)) - 1;
+		int gateIndex = int.Parse(name.Substring(0, 1)) - 1;
 	}
 
 	/// <summary>
@@ -227,8 +227,8 @@ public class Wallbtn : MonoBehaviour
 			InitWall();
 			// The leading digit of the gate name, minus one, names the analytics event, e.g.
 			// "3..." logs "stargate_2_passed".
-			int temp = int.Parse(name.Substring(0,1)) - 1;
-			Kontagent.LogEvent(Kontagent.Subtype.st_stargates, "stargate_" + temp + "_passed");
+			int gateIndex = int.Parse(name.Substring(0,1)) - 1;
+			Kontagent.LogEvent(Kontagent.Subtype.st_stargates, "stargate_" + gateIndex + "_passed");
 		}
 		else
 		{
