@@ -159,8 +159,7 @@ public class HUDFPS : MonoBehaviour
 			// display two fractional digits (f2 format)
 			float fps = accum/frames;
 			// Produces text such as "FPS:59.87".
-			string format = System.String.Format("{0:00}:{1:F2}","FPS",fps );
-			text = format;
+			text = System.String.Format("{0:00}:{1:F2}","FPS",fps );
 			timeleft = updateInterval;
 			accum = 0.0f;
 			frames = 0;
