@@ -168,8 +168,7 @@ public class SoundController : MonoBehaviour {
 
     public static bool SoundPlay(soundName sName)
     {
-        bool res = SoundPlay(sName.ToString(), false);
-        return res;
+        return SoundPlay(sName.ToString(), false);
     }
 
     /// <summary>
