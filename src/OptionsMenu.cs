@@ -16,7 +16,7 @@ public class OptionsMenu : MonoBehaviour {
 		for (int i = 0; i < btns.Length; i++) {
 			btns[i].localPosition = Vector3.zero;
 		}
-		bg.SetDimensions(50, (int)bg.height);
+		bg.SetDimensions(50, bg.height);
 	}
 	
 	public void BtnOptionsClick(){
