@@ -363,12 +363,12 @@ public class Client : MonoBehaviour {
         {
             
             Hashtable rez = MiniJsonExtensions.hashtableFromJson(req.text);
-            string ss = string.Empty;
-            if (PachinkoClientExtensions.tryGetStringValue(rez, "data", ref ss))
+            string data = string.Empty;
+            if (PachinkoClientExtensions.tryGetStringValue(rez, "data", ref data))
             {
-                ss =   ss.Replace("&#x0022;", "\"");
-                Hashtable rez2 = MiniJsonExtensions.hashtableFromJson(ss);
-                foreach (DictionaryEntry entry in rez2)
+                data =   data.Replace("&#x0022;", "\"");
+                Hashtable progress = MiniJsonExtensions.hashtableFromJson(data);
+                foreach (DictionaryEntry entry in progress)
                 {
                     string key = System.Convert.ToString(entry.Key);
                     string val = System.Convert.ToString(entry.Value);
