@@ -362,14 +362,14 @@ public class GlobalDataKeeper : MonoBehaviour
 		foreach( string key in levelDictionary.Keys)
 		{
 			// Keys must be "level_" followed by an integer; any other name makes int.Parse throw.
-			int  _name= (int.Parse(key.Replace("level_", string.Empty)));
-			var level_status = PlayerPrefsX.GetInt("level"+_name.ToString(), -1);
-			var level_score = PlayerPrefsX.GetInt("score"+_name.ToString(), 0);
+			int  level_number= (int.Parse(key.Replace("level_", string.Empty)));
+			var level_status = PlayerPrefsX.GetInt("level"+level_number.ToString(), -1);
+			var level_score = PlayerPrefsX.GetInt("score"+level_number.ToString(), 0);
 			// openedLevel is counted afresh on each Load.
-			if(level_status>=0 && _name < 1000)
+			if(level_status>=0 && level_number < 1000)
 			openedLevel++;
-			hightScore.Add(_name, level_score);
-			levelStatus.Add(_name, level_status );
+			hightScore.Add(level_number, level_score);
+			levelStatus.Add(level_number, level_status );
 
 		}
 		// Level 1 is always playable on a fresh save; this throws if no level 1 exists.
@@ -420,16 +420,16 @@ public class GlobalDataKeeper : MonoBehaviour
 			foreach(UnityEngine.Object _obj  in obj)
 			{
 				LevelSetingsMap settings = new LevelSetingsMap();
-				LevelSettings l = SaveAndLoad.LoadLevel(_obj);
+				LevelSettings level = SaveAndLoad.LoadLevel(_obj);
 				// Names are stored lower-cased, so lookups must use lower-case keys; a duplicate
 				// name throws.
 				levelDictionary.Add(_obj.name.ToLower(), _obj  );
-				if(l.isEnemyMission)
+				if(level.isEnemyMission)
 				{
 					settings.isEnemy = true;
-					settings.enemyName = l.enemyName;
+					settings.enemyName = level.enemyName;
 				}
-				if(l.allRewards.Count>0)
+				if(level.allRewards.Count>0)
 				{
 
 					// A stored reward flag overrides the default that an unclaimed reward is still
