@@ -303,7 +303,7 @@ public class Kontagent
 
         try
         {
-            var webResponse = WebRequest.Create((string)url).GetResponse();
+            WebRequest.Create((string)url).GetResponse();
         }
         catch (WebException)
         {
