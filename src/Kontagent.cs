@@ -59,7 +59,7 @@ public class Kontagent
     public static void LogEvent(string EventName)
     {
         string PostFix = string.Format("s={0}&n={1}&ts={2}", Client.UID, EventName, eposhTime);
-        LoginEvent(PostFix, DataType.simple);
+        SendEvent(PostFix, DataType.simple);
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ public class Kontagent
         // Unknown subtypes are dropped instead of being sent without a hierarchy.
         if (EventHierarchy.ContainsKey(type))
         {
-            LoginEvent(PostFix + EventHierarchy[type], DataType.simple);
+            SendEvent(PostFix + EventHierarchy[type], DataType.simple);
         }
 
     }
@@ -212,7 +212,7 @@ public class Kontagent
         string PostFix = string.Format("s={0}&n={1}&ts={2}", Client.UID, EventName, eposhTime);
         if (EventHierarchy.ContainsKey(type))
         {
-            LoginEvent(PostFix + EventHierarchy[type], dataType);
+            SendEvent(PostFix + EventHierarchy[type], dataType);
         }
 
     }
@@ -223,10 +223,10 @@ public class Kontagent
     public static void LogEvent(string EventName, int val)
     {
         string PostFix = string.Format("s={0}&n={1}&ts={2}&v={3}", Client.UID, EventName, eposhTime, val);
-        LoginEvent(PostFix, DataType.simple);
+        SendEvent(PostFix, DataType.simple);
     }
 
-    private static void LoginEvent(string postFix, DataType dataType)
+    private static void SendEvent(string postFix, DataType dataType)
     {
         // Nothing is sent until GlobalDataKeeper.runtime exists, because GetAditionalData reads
         // runtime for the level and bost types.
