@@ -331,8 +331,7 @@ public class GenSettingsWin : MonoBehaviour {
 		{
 			return;
 		}
-		var a = int.Parse(fruitInput.value);
-		if(a > fruitSpaunPoint)
+		if(int.Parse(fruitInput.value) > fruitSpaunPoint)
 		{
 			fruitInput.isSelected = false;
 			fruitInput.value = fruitSpaunPoint.ToString();

@@ -183,10 +183,9 @@ public class GenWindow : MonoBehaviour
 
         for (int i = 0; i < urnInput.Length; i++)
         {
-            UIInput vInput = urnInput[i];
             // Assigning a new list replaces any delegates set in the inspector, so UrnScoreChanged
             // is the only change handler.
-            vInput.onChange = new List<EventDelegate> { new EventDelegate(this, "UrnScoreChanged") };
+            urnInput[i].onChange = new List<EventDelegate> { new EventDelegate(this, "UrnScoreChanged") };
         }
 	}
 
