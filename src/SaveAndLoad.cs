@@ -565,14 +565,14 @@ public class SaveAndLoad
         {
             pathToXML = PathToXMLFolder_relative + "pattern";
 
-            object level = Resources.Load(pathToXML, typeof(TextAsset));
-            if (level == null)
+            object pattern = Resources.Load(pathToXML, typeof(TextAsset));
+            if (pattern == null)
             {
                 Debug.Log(string.Format("Can't find file '{0}'", pathToXML));
                 return null;
             }
 
-            TextAsset t = level as TextAsset;
+            TextAsset t = pattern as TextAsset;
             stringReader = new StringReader(t.text);
         }
         
