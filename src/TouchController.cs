@@ -175,7 +175,7 @@ public class TouchController : MonoBehaviour
     #region cancel & redo
     public List<Transform> trashcan = new List<Transform>();
     private List<Repeal> CancelsList=new List<Repeal>();
-    private int z = 0;
+    private int historyIndex = 0;
     #endregion
 
     private Vector3 newPosition = Vector3.zero;
@@ -389,18 +389,18 @@ public class TouchController : MonoBehaviour
         #endregion
 
         #region Cancel and Redo
-        // Undo and redo share the cursor z: entries [0, z) are applied, [z, Count) can be redone.
-        // Z undoes entry z-1, X redoes entry z. Example: with 3 entries and z = 3, Z undoes entry
-        // 2 and sets z to 2, then X redoes entry 2 and sets z back to 3.
+        // Undo and redo share the cursor historyIndex: entries [0, historyIndex) are applied, [historyIndex, Count) can be redone.
+        // Z undoes entry historyIndex-1, X redoes entry historyIndex. Example: with 3 entries and historyIndex = 3, Z undoes entry
+        // 2 and sets historyIndex to 2, then X redoes entry 2 and sets historyIndex back to 3.
         if (Input.GetKeyDown(KeyCode.Z))
         {
             Debug.Log("CTRL + Z");
-            if (z != 0)
+            if (historyIndex != 0)
             {
-                Repeal repeal = CancelsList[z - 1];
+                Repeal repeal = CancelsList[historyIndex - 1];
                 RollBack(repeal);
-                z--;
-                Debug.Log(" Z = " + z);
+                historyIndex--;
+                Debug.Log(" Z = " + historyIndex);
             }
         }
 
@@ -408,14 +408,14 @@ public class TouchController : MonoBehaviour
         {
             // Redo is refused once the cursor is at the end of the list. This return also skips
             // the rest of this frame's input.
-            if (z + 1 > CancelsList.Count)
+            if (historyIndex + 1 > CancelsList.Count)
             {
                 return;
             }
             Debug.Log("CTRL + X");
-            Repeal repeal = CancelsList[z];
+            Repeal repeal = CancelsList[historyIndex];
             Redo(repeal);
-            z++;
+            historyIndex++;
         }
 
         // Only a history entry is written here; no object is destroyed on this key.
@@ -1523,24 +1523,24 @@ public class TouchController : MonoBehaviour
 
     #region History
     /// <summary>
-    /// Any new entry made after an undo discards the redo tail first, so z always equals Count
-    /// after adding. Example: with 5 entries and z = 2, entries 2 to 4 are removed before the new
+    /// Any new entry made after an undo discards the redo tail first, so historyIndex always equals Count
+    /// after adding. Example: with 5 entries and historyIndex = 2, entries 2 to 4 are removed before the new
     /// one becomes entry 2.
     /// </summary>
     private void AddToHistory(GameController.HistoryType type)//History input
     {
 
-        if (CancelsList.Count > 0 && z != CancelsList.Count)
+        if (CancelsList.Count > 0 && historyIndex != CancelsList.Count)
         {
-            for (int i = CancelsList.Count, j = z; j < i; j++)
+            for (int i = CancelsList.Count, j = historyIndex; j < i; j++)
             {
-                CancelsList.RemoveAt(z);
+                CancelsList.RemoveAt(historyIndex);
             }
-            z = CancelsList.Count;
+            historyIndex = CancelsList.Count;
         }
         // When the cursor is at 0 the whole list is cleared, so nothing from before the first
         // entry survives.
-        if (z == 0)
+        if (historyIndex == 0)
         {
             CancelsList.Clear();
         }
@@ -1548,13 +1548,13 @@ public class TouchController : MonoBehaviour
         // Each entry snapshots the current selection list and the kind of change.
         repeal.Config(chipForMove, type);
         CancelsList.Add(repeal);
-        z++;
+        historyIndex++;
     }
 
 
     /// <summary>
-    /// Both are called before z changes, so CreateIcons reads the entry just applied. Undo reads
-    /// index z-1 and redo reads index z.
+    /// Both are called before historyIndex changes, so CreateIcons reads the entry just applied. Undo reads
+    /// index historyIndex-1 and redo reads index historyIndex.
     /// </summary>
     private void RollBack(Repeal repeal)
     {       
@@ -1569,7 +1569,7 @@ public class TouchController : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys everything in the trash and empties the history, and puts the cursor z back to 0.
+    /// Destroys everything in the trash and empties the history, and puts the cursor historyIndex back to 0.
     /// </summary>
     public void ClearTrash()
     {
@@ -1582,16 +1582,16 @@ public class TouchController : MonoBehaviour
         }     
         trashcan.Clear();
         CancelsList.Clear();
-        z = 0;
+        historyIndex = 0;
     }
 
     private void CreateIcons(bool isRedo)
     {
-        if (z == 0)
+        if (historyIndex == 0)
         {
             return;
         }
-        int indexZ = z;
+        int indexZ = historyIndex;
         if (isRedo)
         {
             indexZ += 1;
